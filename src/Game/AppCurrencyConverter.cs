@@ -1,0 +1,15 @@
+using Belsavel.Currency;
+using UnityEngine;
+
+namespace Belsavel.Game
+{
+public class AppCurrencyConverter : CurrencyConverter
+{
+    public static int QickServeAmountForGem(int gemAmout)
+    {
+        // Rounds up so any fraction of the ratio costs a full unit. Example: ratio 10 and 25 gems
+        // give 3.
+        return Mathf.CeilToInt(((float)gemAmout) / Singleton<AppConstants>.Instance.SocialGemToQickServeRatio);
+    }
+}
+}
