@@ -1,4 +1,3 @@
-using Belsavel.SharedUI;
 using Belsavel.UI;
 using Belsavel.QuestActions;
 using Belsavel.CellBoard;

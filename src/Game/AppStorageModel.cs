@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Belsavel.CellBoard;
 using Belsavel.CellBoard.Items;
 using Belsavel.CellBoard.Questing;
-using Belsavel.Commands;
 using Belsavel.Core;
 using Belsavel.Core.ChangeEvents;
 using Belsavel.Game.ChangeEvents;

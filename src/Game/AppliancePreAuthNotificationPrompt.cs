@@ -1,9 +1,6 @@
-using Belsavel.Unity;
 using Belsavel.Core;
 using Belsavel.Crafting;
-using Belsavel.UI.Notifications;
 using Belsavel.Game;
-using AssetPipeline;
 using Belsavel.Game.UI;
 using Belsavel.UI;
 using Belsavel.JalneLio;

@@ -4,7 +4,6 @@ using Belsavel.InputHandling;
 using Belsavel.Loot;
 using Belsavel.Game;
 using Belsavel.Core;
-using S8Debug;
 using UnityEngine;
 using Belsavel.Loot;
 using Belsavel.Core.ChangeEvents;

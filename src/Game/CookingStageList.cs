@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Belsavel.Core;
 using Belsavel.Core.Protobuf;
-using S8Debug;
 using ProtoBuf;
 using UnityEngine;
 

@@ -6,8 +6,6 @@ using Belsavel.Core;
 using Belsavel.UI;
 using Belsavel.CellBoard;
 using Belsavel.Game.Crafting;
-using Belsavel.Game.Workers;
-
 namespace Belsavel.Game {
 
 	/// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Belsavel.Animation;
 using Belsavel.CellBoard.NPCs;
 using System.Collections.Generic;
 using System;

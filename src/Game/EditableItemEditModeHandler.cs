@@ -3,7 +3,6 @@ using Belsavel.CameraTools;
 using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.GameModes;
-using Belsavel.GameModes.Request;
 using Belsavel.InputHandling;
 
 namespace Belsavel.Game

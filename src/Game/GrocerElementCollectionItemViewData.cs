@@ -3,8 +3,6 @@ using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Events;
 using Belsavel.UI;
-using Belsavel.Core.Log;
-
 namespace Belsavel.Game
 {
 	/// <summary>

@@ -1,6 +1,4 @@
 using Belsavel.CellBoard;
-using Belsavel.CellBoard.AnimalAi;
-using Belsavel.CellBoard.ClickBehaviours;
 using Belsavel.Core;
 using Belsavel.Core.ChangeEvents;
 using Belsavel.Currency;

@@ -1,8 +1,6 @@
 using Belsavel.Core;
 using Belsavel.UI;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-
 namespace Belsavel.Game
 {
     /// <summary>

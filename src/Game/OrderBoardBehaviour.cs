@@ -4,13 +4,8 @@ using Belsavel.Items;
 using Belsavel.Core;
 using Belsavel.Game;
 using Belsavel.Game.OrderBoard;
-using Belsavel.Unity;
-using Belsavel.ThreeDee;
 using Belsavel.CellBoard;
-using Belsavel.Game.Scripts.Common;
 using Belsavel.Audio;
-using AssetPipeline;
-
 namespace Belsavel.Game
 {
 	/// <summary>

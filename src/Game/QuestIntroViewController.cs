@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using Belsavel.Core;
 using Belsavel.Core.GameContext;
 using Belsavel.Game;
-using Belsavel.Game.Audio;
 using Belsavel.Quests;
 using Belsavel.UI;
 using Belsavel.UI.Snapshotter;

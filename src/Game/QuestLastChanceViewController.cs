@@ -5,7 +5,6 @@ using Belsavel.Core;
 using Belsavel.Core.GameContext;
 using Belsavel.Currency;
 using Belsavel.Game;
-using Belsavel.Game.Services;
 using Belsavel.Quests;
 using Belsavel.JalneLio;
 using Belsavel.UI;

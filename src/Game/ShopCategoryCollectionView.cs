@@ -1,8 +1,6 @@
 using Belsavel.Core;
 using Belsavel.UI;
 using UnityEngine;
-using Debug = S8Debug.Debug;
-
 namespace Belsavel.Game
 {
 	public class ShopCategoryCollectionView : MonoBehaviour, IConfigurable<ShopCategoryCollectionViewController>, ICollectionViewCallbackSubscriber

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Belsavel.Core;
 using Belsavel.UI;
-using Debug = S8Debug.Debug;
-
 namespace Belsavel.Game
 {
 	public class ShopCategoryCollectionViewController : ICollectionElementDataProvider<AppCategorySlotMessage>, ICollectionElementCallbackSubscriber, ICollectionViewDataProvider

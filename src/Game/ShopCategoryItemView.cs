@@ -4,7 +4,6 @@ using Belsavel.Core;
 using Belsavel.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using Debug = S8Debug.Debug;
 using Belsavel.Items;
 
 namespace Belsavel.Game

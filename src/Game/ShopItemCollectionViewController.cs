@@ -5,8 +5,6 @@ using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.UI;
 using UnityEngine;
-using Debug = S8Debug.Debug;
-
 namespace Belsavel.Game
 {
 	public class ShopItemCollectionViewController : ICollectionElementDataProvider<AppItemMessage>, ICollectionElementCallbackSubscriber, ICollectionViewDataProvider

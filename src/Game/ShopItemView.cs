@@ -4,8 +4,6 @@ using Belsavel.Core;
 using Belsavel.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using S8Debug = S8Debug.Debug;
-
 namespace Belsavel.Game
 {
 	public class ShopItemViewConfig

@@ -2,8 +2,6 @@ using System;
 using Belsavel.Core;
 using Belsavel.UI;
 using UnityEngine;
-using Debug = S8Debug.Debug;
-
 namespace Belsavel.Game
 {
 	[RequireComponent(typeof(ShopViewAnimatorEditHideDelegate))]

@@ -1,9 +1,7 @@
 using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.InputHandling;
-using Belsavel.Level;
 using Belsavel.UI;
-using Belsavel.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,8 +2,6 @@ using Belsavel.Core;
 using Belsavel.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using Belsavel.DOTween;
-
 namespace Belsavel.Game
 {
 	/// <summary>

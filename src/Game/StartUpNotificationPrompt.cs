@@ -1,11 +1,8 @@
 using System;
 using Belsavel.Core;
 using Belsavel.Core.Initialization;
-using Belsavel.Unity;
 using Belsavel.Game.UI;
 using UnityEngine;
-using AssetPipeline;
-
 namespace Belsavel.Game
 {
     /// <summary>

@@ -1,7 +1,6 @@
 using Belsavel.Core.ChangeEvents;
 using Belsavel.Core;
 using Belsavel.Core.Protobuf;
-using Belsavel.IO;
 using Belsavel.Loot;
 using ProtoBuf;
 using UnityEngine;

@@ -4,7 +4,6 @@ using Belsavel.Core;
 using Belsavel.CellBoard;
 using Belsavel.Game.Crafting;
 using Belsavel.Crafting;
-using Belsavel.Game.Workers;
 using Belsavel.Game.Mastery;
 using Belsavel.UI;
 

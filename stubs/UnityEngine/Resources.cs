@@ -1,0 +1,199 @@
+// Stand-in for the Unity engine's Resources: text files from the output's Resources folder, prefabs from
+// its prefab table, animator controllers from their controller files, blank art.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// Loads what the game asks for by name. Text assets are files under Root (any extension but
+    /// .controller); a prefab is a line of Root/prefabs.json naming the components on it ("Type" or
+    /// "UnityEngine.Animator:ControllerName"); a controller is Root/&lt;path&gt;.controller. Sprites,
+    /// audio clips, materials and particle prefabs are blank placeholders, never null.
+    /// </summary>
+    public static class Resources
+    {
+        private const string kPrefabTable = "prefabs";
+        private const string kControllerExtension = ".controller";
+        private static readonly Dictionary<string, Object> s_loaded = new Dictionary<string, Object>();
+        private static Dictionary<string, string[]> s_prefabs;
+        private static string s_root;
+
+        /// <summary>The folder the resources are read from (the output's Resources folder).</summary>
+        public static string Root
+        {
+            get { return s_root ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
+            set
+            {
+                s_root = value;
+                UnloadAll();
+            }
+        }
+
+        public static Object Load(string path)
+        {
+            return Load(path, typeof(Object));
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return Load(path, typeof(T)) as T;
+        }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            string key = systemTypeInstance.FullName + ":" + path;
+            Object loaded;
+            if (!s_loaded.TryGetValue(key, out loaded) || !loaded)
+            {
+                loaded = LoadUncached(path, systemTypeInstance);
+                s_loaded[key] = loaded;
+            }
+            return loaded;
+        }
+
+        public static void UnloadUnusedAssets()
+        {
+        }
+
+        internal static void UnloadAll()
+        {
+            s_loaded.Clear();
+            s_prefabs = null;
+        }
+
+        private static Object LoadUncached(string path, Type type)
+        {
+            string name = Path.GetFileName(path);
+            if (type == typeof(TextAsset))
+            {
+                string text = ReadText(path);
+                return text == null ? null : new TextAsset(text) { name = name };
+            }
+            if (type == typeof(RuntimeAnimatorController))
+            {
+                string file = Path.Combine(Root, path + kControllerExtension);
+                return File.Exists(file) ? RuntimeAnimatorController.Parse(name, File.ReadAllText(file)) : null;
+            }
+            if (type == typeof(Sprite) || type == typeof(AudioClip) || type == typeof(Material) || type == typeof(Texture) || type == typeof(Texture2D))
+            {
+                Object blank = (Object)Activator.CreateInstance(type);
+                blank.name = name;
+                return blank;
+            }
+            if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                GameObject prefab = BuildPrefab(path);
+                if (prefab == null && path.IndexOf("Particle", StringComparison.OrdinalIgnoreCase) >= 0)
+                {
+                    prefab = BuildAsset(name, new[] { typeof(ParticleSystem).FullName });
+                }
+                if (prefab != null)
+                {
+                    return typeof(Component).IsAssignableFrom(type) ? prefab.GetComponent(type) : prefab;
+                }
+            }
+            if (type == typeof(Object))
+            {
+                string text = ReadText(path);
+                return text == null ? null : new TextAsset(text) { name = name };
+            }
+            return null;
+        }
+
+        private static string ReadText(string path)
+        {
+            string directory = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
+            if (!Directory.Exists(directory))
+            {
+                return null;
+            }
+            string file = Directory.GetFiles(directory, Path.GetFileName(path) + ".*")
+                .Where(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path) && !f.EndsWith(kControllerExtension))
+                .OrderBy(f => f, StringComparer.Ordinal)
+                .FirstOrDefault();
+            return file == null ? null : File.ReadAllText(file);
+        }
+
+        private static GameObject BuildPrefab(string path)
+        {
+            if (s_prefabs == null)
+            {
+                s_prefabs = new Dictionary<string, string[]>();
+                string table = ReadText(kPrefabTable);
+                if (table != null)
+                {
+                    foreach (JProperty line in JObject.Parse(table).Properties())
+                    {
+                        s_prefabs[line.Name] = line.Value.ToObject<string[]>();
+                    }
+                }
+            }
+            string[] components;
+            if (!s_prefabs.TryGetValue(path, out components) && !s_prefabs.TryGetValue(Path.GetFileName(path), out components))
+            {
+                return null;
+            }
+            return BuildAsset(Path.GetFileName(path), components);
+        }
+
+        private static GameObject BuildAsset(string name, string[] components)
+        {
+            EngineLoop.BuildingAsset++;
+            try
+            {
+                GameObject prefab = new GameObject(name);
+                foreach (string spec in components)
+                {
+                    string[] parts = spec.Split(':');
+                    Component component = prefab.AddComponent(FindType(parts[0]));
+                    Animator animator = component as Animator;
+                    if (animator != null && parts.Length > 1)
+                    {
+                        animator.runtimeAnimatorController = Load<RuntimeAnimatorController>(parts[1]);
+                    }
+                }
+                foreach (Component component in prefab.ComponentList.ToArray())
+                {
+                    if (!(component is Transform))
+                    {
+                        Cloner.FillBlanks(component, prefab, 0);
+                    }
+                }
+                return prefab;
+            }
+            finally
+            {
+                EngineLoop.BuildingAsset--;
+            }
+        }
+
+        private static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
+
+        internal static Type FindType(string typeName)
+        {
+            Type found;
+            if (s_types.TryGetValue(typeName, out found))
+            {
+                return found;
+            }
+            foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                found = assembly.GetType(typeName);
+                if (found != null)
+                {
+                    break;
+                }
+            }
+            if (found == null)
+            {
+                throw new InvalidOperationException("No type " + typeName + " for a prefab or controller");
+            }
+            s_types[typeName] = found;
+            return found;
+        }
+    }
+}
