@@ -1,16 +1,87 @@
+using System.Collections.Generic;
+using Belsavel.Core;
+using Belsavel.Core.ChangeEvents;
+using Belsavel.Core.GameContext;
+using Belsavel.Core.Initialization;
+using GameServer;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 namespace Belsavel.Game
 {
     /// <summary>
     /// The one object the game's scene holds: it creates the managers and app components the scene
-    /// would hold and runs the start-up steps.
+    /// would hold, runs their start-up steps around the login to the game server, and follows the
+    /// start-up progress steps.
     /// </summary>
     public class AppStart : MonoBehaviour
     {
+        private readonly List<IInitializable> _initializables = new List<IInitializable>();
+        private readonly List<IProgressNotifier> _pendingSteps = new List<IProgressNotifier>();
+
+        /// <summary>True once every start-up progress step has reported completion.</summary>
+        public bool StartUpComplete { get; private set; }
+
         void Awake()
         {
-            Debug.Log("AppStart: started");
+            CreateSceneObjects();
+            foreach (IInitializable initializable in _initializables)
+            {
+                initializable.InitializeBeforeLogin();
+            }
+            Login();
+            foreach (IInitializable initializable in _initializables)
+            {
+                initializable.Initialize();
+                if (initializable.InitializedFailed)
+                {
+                    Debug.LogError("AppStart: " + initializable.GetType().Name + " failed: " + initializable.InitializeErrorMessage);
+                }
+            }
+        }
+
+        /// <summary>The managers and app components the scene holds.</summary>
+        private void CreateSceneObjects()
+        {
+            AddSceneObject<ChangeEventController>();
+        }
+
+        private T AddSceneObject<T>() where T : Component
+        {
+            T component = new GameObject(typeof(T).Name).AddComponent<T>();
+            IInitializable initializable = component as IInitializable;
+            if (initializable != null)
+            {
+                _initializables.Add(initializable);
+            }
+            return component;
+        }
+
+        private void FollowProgress(IProgressNotifier step)
+        {
+            _pendingSteps.Add(step);
+            step.ProgressCompleteEvent += OnStepComplete;
+        }
+
+        private void OnStepComplete(IProgressNotifier step)
+        {
+            step.ProgressCompleteEvent -= OnStepComplete;
+            _pendingSteps.Remove(step);
+            StartUpComplete = _pendingSteps.Count == 0;
+        }
+
+        /// <summary>Takes the player's saved state and the server's clock from the game server.</summary>
+        private static void Login()
+        {
+            GameServerStandIn server = GameServerStandIn.Instance;
+            TimeUtils.SyncServerTime(server.ServerTime);
+            Dictionary<string, object> context = new Dictionary<string, object>();
+            foreach (JProperty entry in JObject.Parse(server.Login()).Properties())
+            {
+                context[entry.Name] = entry.Value;
+            }
+            GameContextController.Reset();
+            GameContextController.UpdateGameContext(context);
         }
     }
 }

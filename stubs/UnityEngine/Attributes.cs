@@ -116,4 +116,11 @@ namespace UnityEngine
         {
         }
     }
+
+    public class MissingComponentException : SystemException
+    {
+        public MissingComponentException(string message) : base(message)
+        {
+        }
+    }
 }
