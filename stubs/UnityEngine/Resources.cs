@@ -12,12 +12,13 @@ namespace UnityEngine
     /// Loads what the game asks for by name. Text assets are files under Root (any extension but
     /// .controller); a prefab is a line of Root/prefabs.json naming the components on it ("Type" or
     /// "UnityEngine.Animator:ControllerName"); a controller is Root/&lt;path&gt;.controller. Sprites,
-    /// audio clips, materials and particle prefabs are blank placeholders, never null.
+    /// audio clips, materials, particle prefabs and models ("Models/…") are blank placeholders, never null.
     /// </summary>
     public static class Resources
     {
         private const string kPrefabTable = "prefabs";
         private const string kControllerExtension = ".controller";
+        private const string kModelsFolder = "Models/";
         private static readonly Dictionary<string, Object> s_loaded = new Dictionary<string, Object>();
         private static Dictionary<string, string[]> s_prefabs;
         private static string s_root;
@@ -90,6 +91,10 @@ namespace UnityEngine
                 if (prefab == null && path.IndexOf("Particle", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     prefab = BuildAsset(name, new[] { typeof(ParticleSystem).FullName });
+                }
+                if (prefab == null && path.StartsWith(kModelsFolder, StringComparison.Ordinal))
+                {
+                    prefab = BuildAsset(name, new string[0]);
                 }
                 if (prefab != null)
                 {
