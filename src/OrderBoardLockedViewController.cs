@@ -16,6 +16,8 @@ public class OrderBoardLockedViewController : ILockedViewDataSource, IViewEventS
 		_item = item;
 	}
 
+	public string ItemName { get { return _item.BaseItem.name; } }
+
 	public string LockedMessageHeader {
 		get {
 			return _item.OrderBoardItem.LockedMessageHeader;

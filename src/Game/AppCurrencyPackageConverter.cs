@@ -26,7 +26,7 @@ public class AppCurrencyPackageConverter : ICurrencyPackageConverter
     {
         switch (currencyType)
         {
-            case CurrencyType.Cash:
+            case CurrencyType.CASH:
             {
                 return FavorCostForCash(quantityNeeded);
             }
@@ -39,7 +39,7 @@ public class AppCurrencyPackageConverter : ICurrencyPackageConverter
     {
         switch (currencyType)
         {
-            case CurrencyType.Cash:
+            case CurrencyType.CASH:
             {
                 return RewardAmountForCash(quantityNeeded);
             }
@@ -52,7 +52,7 @@ public class AppCurrencyPackageConverter : ICurrencyPackageConverter
     {
         switch (currencyType)
         {
-            case CurrencyType.Cash:
+            case CurrencyType.CASH:
             {
                 return PurchaseListForCash(quantityNeeded);
             }

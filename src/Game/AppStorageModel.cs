@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Belsavel.CellBoard;
-using Belsavel.CellBoard.Items;
-using Belsavel.CellBoard.Questing;
 using Belsavel.Core;
 using Belsavel.Core.ChangeEvents;
 using Belsavel.Game.ChangeEvents;

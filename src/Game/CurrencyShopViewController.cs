@@ -41,7 +41,7 @@ namespace Belsavel.Game
 		{
 			// The main canvas is paused behind a snapshot before the dialog is created. The
 			// SnapshotRemovalBehavior added below goes with that snapshot.
-			Snapshotter.MainCanvasSnapshotter.PauseAndDisplay();
+			Belsavel.UI.Snapshotter.MainCanvasSnapshotter.PauseAndDisplay();
 			ViewManagerRegistry.MainViewManager.Create("CurrencyShopDialog", delegate(Belsavel.UI.Dialog dialog)
 			{
 				HUDStack.Instance.Push(HUDStack.State.Hidden);
@@ -295,7 +295,7 @@ namespace Belsavel.Game
 			// still refers to the tapped cell.
 			var item = _currencyShopItemViewControllerPool[_lastPurchaseAttemptedIndex];
 			var viewController = new CurrencyShopConfirmationViewController(item.ImagePath, item.RewardAmount, this.ShowingGems, OnPurchaseConfirmationComplete);
-			CurrencyShopConfirmationViewController.Present(viewController);
+			CurrencyShopConfirmationViewController.Present(viewController, ViewPresentation.Immediate);
 
 			HandlePurchaseComplete();
 		}

@@ -237,7 +237,7 @@ namespace Belsavel.Game
             // This needs SetupGrocerWithCell to have loaded a grocer item. Without one, this line
             // throws.
             int grocerType = this._grocerInventoryItem.GrocerItem.GrocerType;
-            List<AppItemMessage> ingredients = AppItemList.Instance.GetIngredientsForGrocer(grocerType);
+            AppItemMessage[] ingredients = AppItemList.Instance.GetIngredientsForGrocer(grocerType);
             foreach (var item in ingredients)
             {
                 var ingredientItemId = item.BaseItem.itemId;

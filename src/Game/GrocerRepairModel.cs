@@ -114,7 +114,7 @@ namespace Belsavel.Game
                     iapTrackData.ViewDetail = kTrackingViewDetail;
                     iapTrackData.TargetItemId = StoreId;
                 }
-                NotEnoughGemsViewController.Present(new NotEnoughGemsViewController(gemsNeeded, iapTrackData), UI.ViewPresentation.Immediate);
+                NotEnoughGemsViewController.Present(new NotEnoughGemsViewController(gemsNeeded, iapTrackData), Belsavel.UI.ViewPresentation.Immediate);
                 return false;
             }
             return true;

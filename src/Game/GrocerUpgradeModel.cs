@@ -91,7 +91,7 @@ namespace Belsavel.Game
 					iapTrackData.TargetItemId = _upgradedGrocerInventoryItem.ItemId;
 				}
 				
-                NotEnoughGemsViewController.Present(new NotEnoughGemsViewController(gemsNeeded, iapTrackData), UI.ViewPresentation.Immediate);
+                NotEnoughGemsViewController.Present(new NotEnoughGemsViewController(gemsNeeded, iapTrackData), Belsavel.UI.ViewPresentation.Immediate);
 				return false;
 			}
 			

@@ -23,7 +23,7 @@ namespace Belsavel.Game
         int GetCurrentStorageCount();
         int GetStorageCapacity();
 
-        GrocerStorageCellBehaviour GetStorageCellBehaviour();
+        CellBoard.StorageCellBehaviour GetStorageCellBehaviour();
         bool ShouldShowCloseButton { get; }
     }
 

@@ -74,7 +74,7 @@ namespace Belsavel.Game
         {
             // The canvas snapshot is paused before the dialog opens. SnapshotRemovalBehavior,
             // added below, is detached again in OnViewDismiss.
-            Snapshotter.MainCanvasSnapshotter.PauseAndDisplay();
+            Belsavel.UI.Snapshotter.MainCanvasSnapshotter.PauseAndDisplay();
 
             ViewManagerRegistry.MainViewManager.ReuseOrCreate<ReusableDialog>("QuestLastChanceDialog", view => {
                 // Shows the currency HUD while the dialog is up so the player can see their

@@ -71,8 +71,8 @@ namespace Belsavel.Game
 
 			private int CompareUnavailableItems(AppItemMessage msg1, AppItemMessage msg2)
 			{
-				if (msg1.IsUnlocked != msg2.IsVisibleInStore()) {
-					return msg1.IsUnlocked.CompareTo(msg2.IsVisibleInStore());
+				if (msg1.IsUnlocked != msg2.IsUnlocked) {
+					return msg1.IsUnlocked.CompareTo(msg2.IsUnlocked);
 				}
 
 				if (msg1.MinLevel != msg2.MinLevel) {

@@ -20,7 +20,7 @@ namespace Belsavel.Game
 			var model = _behaviour.GetReorderedSharedGrocerModel();
 			// The same model is passed for both view parameters.
 			var view = new GrocerViewController(model, model);
-			GrocerViewController.Present(view, UI.ViewPresentation.Immediate);
+			GrocerViewController.Present(view, Belsavel.UI.ViewPresentation.Immediate);
 		}
 	}
 }

@@ -19,7 +19,7 @@ namespace Belsavel.Game
 		{
 			// Each tap presents a new view controller for this shop.
 			var viewController = new GrocerLockedViewController(_behaviour);
-			GrocerLockedViewController.Present(viewController, UI.ViewPresentation.Immediate);
+			GrocerLockedViewController.Present(viewController, Belsavel.UI.ViewPresentation.Immediate);
 		}
 	}
 }

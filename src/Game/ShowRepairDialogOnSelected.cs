@@ -19,7 +19,7 @@ namespace Belsavel.Game
 		{
 			// Each tap presents a new view controller for this shop.
 			var viewController = new GrocerRepairViewController(_behaviour);
-			GrocerRepairViewController.Present(viewController, UI.ViewPresentation.Immediate);
+			GrocerRepairViewController.Present(viewController, Belsavel.UI.ViewPresentation.Immediate);
 		}
 	}
 }

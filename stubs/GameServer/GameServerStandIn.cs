@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.Json;
 
 namespace GameServer
 {
@@ -51,5 +53,109 @@ namespace GameServer
             ChangeEvents.Add(new ReceivedChangeEvent { Name = name, Payload = payload });
             return true;
         }
+
+        #region Social inbox
+
+        public class Gift
+        {
+            public string giftId;
+            public string senderFbuid;
+            public string senderFBName;
+            public int itemId;
+            public int itemQuantity;
+            public int senderLevel;
+        }
+
+        public class Request
+        {
+            public string requestId;
+            public string senderFbuid;
+            public string facebookName;
+            public int senderLevel;
+        }
+
+        public class SentGift
+        {
+            public string ToFbuid;
+            public int ItemId;
+            public int Quantity;
+            public string Title;
+            public string Message;
+            public string Data;
+        }
+
+        private static readonly JsonSerializerOptions s_jsonOptions = new JsonSerializerOptions { IncludeFields = true };
+        private readonly List<Gift> _gifts = new List<Gift>();
+        private readonly List<Request> _requests = new List<Request>();
+        private bool _newsLoaded;
+
+        public readonly List<SentGift> SentGifts = new List<SentGift>();
+        public string LinkedFacebookId;
+
+        /// <summary>Gifts waiting for the player: those of the player file's "News", then any added.</summary>
+        public List<Gift> Gifts
+        {
+            get { LoadNews(); return _gifts; }
+        }
+
+        public List<Request> Requests
+        {
+            get { LoadNews(); return _requests; }
+        }
+
+        /// <summary>The waiting gifts and requests as JSON: { "gifts": [...], "requests": [...] }.</summary>
+        public string PollNews()
+        {
+            return JsonSerializer.Serialize(new { gifts = Gifts, requests = Requests }, s_jsonOptions);
+        }
+
+        public bool AcceptGift(string giftId)
+        {
+            return Gifts.RemoveAll(gift => gift.giftId == giftId) > 0;
+        }
+
+        public bool AcceptRequest(string requestId)
+        {
+            return Requests.RemoveAll(request => request.requestId == requestId) > 0;
+        }
+
+        public void SendGift(string toFbuid, int itemId, int quantity, string title, string message, string data)
+        {
+            SentGifts.Add(new SentGift { ToFbuid = toFbuid, ItemId = itemId, Quantity = quantity, Title = title, Message = message, Data = data });
+        }
+
+        /// <summary>Links the Facebook account to the player; answers the ids of the requests waiting.</summary>
+        public string[] LinkFacebookAccount(string fbuid)
+        {
+            LinkedFacebookId = fbuid;
+            return Requests.Select(request => request.requestId).ToArray();
+        }
+
+        private void LoadNews()
+        {
+            if (_newsLoaded)
+            {
+                return;
+            }
+            _newsLoaded = true;
+            using (JsonDocument player = JsonDocument.Parse(File.ReadAllText(PlayerFile)))
+            {
+                JsonElement news, list;
+                if (!player.RootElement.TryGetProperty("News", out news))
+                {
+                    return;
+                }
+                if (news.TryGetProperty("gifts", out list))
+                {
+                    _gifts.AddRange(list.Deserialize<List<Gift>>(s_jsonOptions));
+                }
+                if (news.TryGetProperty("requests", out list))
+                {
+                    _requests.AddRange(list.Deserialize<List<Request>>(s_jsonOptions));
+                }
+            }
+        }
+
+        #endregion
     }
 }

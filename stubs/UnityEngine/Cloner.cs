@@ -91,6 +91,11 @@ namespace UnityEngine
                 {
                     ((Behaviour)cc).SetEnabledSilently(b.enabled);
                 }
+                Animator animator = c as Animator;
+                if (animator != null)
+                {
+                    ((Animator)cc).runtimeAnimatorController = animator.runtimeAnimatorController;
+                }
                 map[c] = cc;
             }
             foreach (Transform child in from.Children)
@@ -190,8 +195,9 @@ namespace UnityEngine
 
         /// <summary>
         /// Gives each empty serialized field of the prefab's components what the engine would have:
-        /// a blank child object for a component or GameObject field, a blank asset for an art field,
-        /// an empty string, array or list, a new plain serializable object.
+        /// a blank child object for a component or GameObject field (with the components the prefab
+        /// table lists under the field type's name beside it), a blank asset for an art field, an
+        /// empty string, array or list, a new plain serializable object.
         /// </summary>
         public static void FillBlanks(object target, GameObject owner, int depth)
         {
@@ -243,10 +249,21 @@ namespace UnityEngine
             if (typeof(Component).IsAssignableFrom(type))
             {
                 GameObject child = Child(owner, fieldName);
-                Component component = child.AddComponent(type);
-                if (!(component is Transform))
+                string[] siblings = Resources.ComponentsOf(type.Name);
+                if (siblings != null)
                 {
-                    FillBlanks(component, child, depth + 1);
+                    foreach (string sibling in siblings)
+                    {
+                        child.AddComponent(Resources.FindType(sibling));
+                    }
+                }
+                Component component = child.GetComponent(type) ?? child.AddComponent(type);
+                foreach (Component c in child.ComponentList.ToArray())
+                {
+                    if (!(c is Transform))
+                    {
+                        FillBlanks(c, child, depth + 1);
+                    }
                 }
                 return component;
             }
@@ -259,10 +276,14 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>A blank child in a holder of its own, as a view's parts sit in their containers.</summary>
         private static GameObject Child(GameObject owner, string fieldName)
         {
-            GameObject child = new GameObject(fieldName.TrimStart('_'));
-            child.transform.SetParent(owner.transform, false);
+            string name = fieldName.TrimStart('_');
+            GameObject holder = new GameObject(name + " Holder");
+            holder.transform.SetParent(owner.transform, false);
+            GameObject child = new GameObject(name);
+            child.transform.SetParent(holder.transform, false);
             return child;
         }
     }

@@ -360,47 +360,74 @@ namespace UnityEngine
             obj._destroyed = true;
         }
 
+        /// <summary>
+        /// Runs OnDestroy for the whole tree first and marks it destroyed after, so a script may
+        /// still use the components beside it in its OnDestroy, as in the engine.
+        /// </summary>
         private static void DestroyTree(GameObject go)
+        {
+            List<GameObject> tree = new List<GameObject>();
+            CollectTree(go, tree);
+            foreach (GameObject node in tree)
+            {
+                foreach (Component c in node.ComponentList.ToArray())
+                {
+                    NotifyDestroy(c);
+                }
+            }
+            foreach (GameObject node in tree)
+            {
+                foreach (Component c in node.ComponentList)
+                {
+                    c._destroyed = true;
+                }
+                node._destroyed = true;
+                s_objects.Remove(node);
+            }
+        }
+
+        private static void CollectTree(GameObject go, List<GameObject> tree)
         {
             foreach (Transform child in go.transform.Children.ToArray())
             {
-                DestroyTree(child.gameObject);
+                CollectTree(child.gameObject, tree);
             }
-            foreach (Component c in go.ComponentList.ToArray())
-            {
-                DestroyComponent(c);
-            }
-            go._destroyed = true;
-            s_objects.Remove(go);
+            tree.Add(go);
         }
 
         private static void DestroyComponent(Component c)
         {
+            NotifyDestroy(c);
+            c._destroyed = true;
+        }
+
+        private static void NotifyDestroy(Component c)
+        {
             Behaviour b = c as Behaviour;
-            if (b != null)
+            if (b == null)
             {
-                MonoBehaviour mb = b as MonoBehaviour;
-                if (mb != null)
+                return;
+            }
+            MonoBehaviour mb = b as MonoBehaviour;
+            if (mb != null)
+            {
+                mb.StopAllCoroutines();
+                mb.Invokes.Clear();
+            }
+            if (b.EnabledCalled)
+            {
+                b.EnabledCalled = false;
+                Messages.Call(b, "OnDisable");
+            }
+            if (b.Awoken)
+            {
+                Messages.Call(b, "OnDestroy");
+                Animator animator = b as Animator;
+                if (animator != null)
                 {
-                    mb.StopAllCoroutines();
-                    mb.Invokes.Clear();
-                }
-                if (b.EnabledCalled)
-                {
-                    b.EnabledCalled = false;
-                    Messages.Call(b, "OnDisable");
-                }
-                if (b.Awoken)
-                {
-                    Messages.Call(b, "OnDestroy");
-                    Animator animator = b as Animator;
-                    if (animator != null)
-                    {
-                        animator.DestroyBehaviours();
-                    }
+                    animator.DestroyBehaviours();
                 }
             }
-            c._destroyed = true;
         }
 
         #endregion

@@ -11,7 +11,8 @@ namespace UnityEngine
     /// <summary>
     /// Loads what the game asks for by name. Text assets are files under Root (any extension but
     /// .controller); a prefab is a line of Root/prefabs.json naming the components on it ("Type" or
-    /// "UnityEngine.Animator:ControllerName"); a controller is Root/&lt;path&gt;.controller. Sprites,
+    /// "UnityEngine.Animator:ControllerName"; a line named after a component type gives the
+    /// components beside it on a blank child made for a field of that type); a controller is Root/&lt;path&gt;.controller. Sprites,
     /// audio clips, materials, particle prefabs and models ("Models/…") are blank placeholders, never null.
     /// </summary>
     public static class Resources
@@ -123,7 +124,15 @@ namespace UnityEngine
             return file == null ? null : File.ReadAllText(file);
         }
 
-        private static GameObject BuildPrefab(string path)
+        /// <summary>The components the prefab table lists under the name, or null.</summary>
+        internal static string[] ComponentsOf(string name)
+        {
+            LoadPrefabTable();
+            string[] components;
+            return s_prefabs.TryGetValue(name, out components) ? components : null;
+        }
+
+        private static void LoadPrefabTable()
         {
             if (s_prefabs == null)
             {
@@ -137,6 +146,11 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        private static GameObject BuildPrefab(string path)
+        {
+            LoadPrefabTable();
             string[] components;
             if (!s_prefabs.TryGetValue(path, out components) && !s_prefabs.TryGetValue(Path.GetFileName(path), out components))
             {

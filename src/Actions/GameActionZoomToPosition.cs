@@ -1,0 +1,36 @@
+using System;
+using Belsavel.CameraTools;
+using UnityEngine;
+
+namespace Belsavel.Actions
+{
+    /// <summary>
+    /// Zooms the camera in on a point; Undo takes the camera back from the last zoom (whichever
+    /// action made it) and then tells CameraUndoZoomedToPositionFinished.
+    /// </summary>
+    public class GameActionZoomToPosition
+    {
+        public static event Action CameraUndoZoomedToPositionFinished;
+
+        private readonly Vector3 _position;
+
+        public GameActionZoomToPosition(Vector3 position)
+        {
+            _position = position;
+        }
+
+        public void Execute()
+        {
+            CameraController.Instance.ZoomTo(_position);
+        }
+
+        public void Undo()
+        {
+            CameraController.Instance.UndoZoom();
+            if (CameraUndoZoomedToPositionFinished != null)
+            {
+                CameraUndoZoomedToPositionFinished();
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Belsavel.CellBoard.NPCs
+{
+    /// <summary>What a waypoint is for.</summary>
+    public enum NPCWaypointType
+    {
+        DoorEntry,
+        DoorExit,
+        Chair,
+        Appliance,
+        Counter
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace Belsavel.CellBoard
+{
+    /// <summary>Where a cell stood: its position and rotation.</summary>
+    public class TransformData
+    {
+        public Vector3 position;
+        public Quaternion rotation;
+
+        public TransformData(Transform transform)
+        {
+            position = transform.position;
+            rotation = transform.rotation;
+        }
+    }
+}

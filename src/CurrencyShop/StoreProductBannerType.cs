@@ -1,0 +1,10 @@
+namespace Belsavel.CurrencyShop
+{
+    /// <summary>The banner a shop offer shows.</summary>
+    public enum StoreProductBannerType
+    {
+        None,
+        BestValue,
+        MostPopular
+    }
+}

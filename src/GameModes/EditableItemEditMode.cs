@@ -1,0 +1,7 @@
+namespace Belsavel.GameModes
+{
+    /// <summary>Moving, turning and placing one item.</summary>
+    public class EditableItemEditMode : GameMode
+    {
+    }
+}

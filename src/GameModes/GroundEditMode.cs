@@ -1,0 +1,7 @@
+namespace Belsavel.GameModes
+{
+    /// <summary>Editing the ground.</summary>
+    public class GroundEditMode : GameMode
+    {
+    }
+}

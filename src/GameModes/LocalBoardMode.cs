@@ -1,0 +1,7 @@
+namespace Belsavel.GameModes
+{
+    /// <summary>Playing on the board: taps use the cells.</summary>
+    public class LocalBoardMode : GameMode
+    {
+    }
+}

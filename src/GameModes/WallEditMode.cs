@@ -1,0 +1,7 @@
+namespace Belsavel.GameModes
+{
+    /// <summary>Editing the walls.</summary>
+    public class WallEditMode : GameMode
+    {
+    }
+}

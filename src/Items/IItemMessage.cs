@@ -1,0 +1,8 @@
+namespace Belsavel.Items
+{
+    /// <summary>An entry of the item catalogue.</summary>
+    public interface IItemMessage
+    {
+        ItemMessage BaseItem { get; }
+    }
+}

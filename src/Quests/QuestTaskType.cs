@@ -1,0 +1,14 @@
+namespace Belsavel.Quests
+{
+    /// <summary>What a quest task counts.</summary>
+    public enum QuestTaskType
+    {
+        QuestTaskSpendCoins,
+        QuestTaskSpendInventoryItems,
+        QuestTaskGainItems,
+        QuestTaskPurchaseItems,
+        QuestTaskCollectIngredients,
+        QuestTaskStartCrafts,
+        QuestTaskHarvestItems
+    }
+}
