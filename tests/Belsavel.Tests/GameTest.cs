@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Belsavel.Game;
+using GameServer;
 using UnityEngine;
 using Xunit;
 
@@ -20,6 +21,7 @@ namespace Belsavel.Tests
         protected GameTest()
         {
             EngineLoop.Reset();
+            GameServerStandIn.Reset();
             Application.logMessageReceived += OnLog;
         }
 
