@@ -1,8 +1,20 @@
+using System;
 using System.Collections.Generic;
+using Belsavel.Audio;
+using Belsavel.CameraTools;
+using Belsavel.CellBoard;
+using Belsavel.CellBoard.NPCs;
 using Belsavel.Core;
 using Belsavel.Core.ChangeEvents;
 using Belsavel.Core.GameContext;
 using Belsavel.Core.Initialization;
+using Belsavel.Currency;
+using Belsavel.Game.Crafting;
+using Belsavel.Game.Mastery;
+using Belsavel.Quests;
+using Belsavel.Social;
+using Belsavel.Tutorials;
+using Belsavel.UI;
 using GameServer;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -18,6 +30,7 @@ namespace Belsavel.Game
     {
         private readonly List<IInitializable> _initializables = new List<IInitializable>();
         private readonly List<IProgressNotifier> _pendingSteps = new List<IProgressNotifier>();
+        private IDisposable _questUI;
 
         /// <summary>True once every start-up progress step has reported completion.</summary>
         public bool StartUpComplete { get; private set; }
@@ -38,12 +51,68 @@ namespace Belsavel.Game
                     Debug.LogError("AppStart: " + initializable.GetType().Name + " failed: " + initializable.InitializeErrorMessage);
                 }
             }
+            JoinGame();
+        }
+
+        void OnDestroy()
+        {
+            if (_questUI != null)
+            {
+                _questUI.Dispose();
+            }
         }
 
         /// <summary>The managers and app components the scene holds.</summary>
         private void CreateSceneObjects()
         {
             AddSceneObject<ChangeEventController>();
+            FollowProgress(AddSceneObject<StartUpNotificationPrompt>());
+            AddSceneObject<AppRewardFactory>();
+            AddSceneObject<CameraController>();
+            AddSceneObject<AudioController>();
+            new GameObject("HUDViewManager").AddComponent<ViewManager>();
+        }
+
+        /// <summary>
+        /// Joins the game's parts once the player's state is in: the registrations, the managers and
+        /// listeners, the board built from the player's cells, the quests and the HUD.
+        /// </summary>
+        private void JoinGame()
+        {
+            CurrencyManager.Instance.SetPackageConverter(new AppCurrencyPackageConverter());
+            new AppCurrencyPackageFactory();
+            StorageCellBehaviour.ModelFactory = (storageType, cellId, itemId) => new AppStorageModel(storageType, cellId, itemId);
+            NPCSpawnHolder.Initialize();
+            NPCSpawnPoint.SpawnParent = NPCSpawnHolder.GetSpawnTransform();
+
+            AddSceneObject<QuestManager>();
+            AddSceneObject<ItemMasteryManager>();
+            AddSceneObject<DiscoveryManager>();
+            AddSceneObject<GrocerInventoryManager>();
+            AddSceneObject<LootCustomerManager>();
+            AddSceneObject<FastSimulationManager>();
+            AddSceneObject<TutorialManager>();
+            AddSceneObject<AppDiscoverRecipesAchievements>();
+            AddSceneObject<AppExpansionAchievements>();
+            AddSceneObject<AppGrocersOpenAchievements>();
+            AddSceneObject<AppLevelUpAchievements>();
+            AddSceneObject<AppSocialPlatformAuthenticate>();
+            AddSceneObject<LevelUpDialogCreator>();
+            AddSceneObject<LevelUpFacebookPrompt>();
+            AddSceneObject<LevelUpNotificationPrompt>();
+            AddSceneObject<AppliancePreAuthNotificationPrompt>();
+            AddSceneObject<CookingEventPresenter>();
+            AddSceneObject<AppFBIncentivizedLoginRewarder>();
+            GrocerOrderRegistry.Initialize();
+
+            AppBoard board = AppBoard.Instance;
+            AppExpansionList expansions = AppExpansionList.Instance;
+            BoardManager.Instance.BuildBoard();
+            AddSceneObject<AppBoardExpansionFeature>().Model = new AppBoardExpansionFeatureModel();
+
+            QuestUIManager.Instance.PreInitialzeSetup();
+            _questUI = QuestUIManager.Instance.Initialize();
+            HUDViewController.Present(new HUDViewController());
         }
 
         private T AddSceneObject<T>() where T : Component

@@ -125,7 +125,7 @@ namespace Belsavel.Game
 
             if (_animator == null)
             {
-                _animator.GetOrAddComponent<Animator>();
+                _animator = gameObject.GetOrAddComponent<Animator>();
             }
         }
 

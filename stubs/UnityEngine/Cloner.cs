@@ -195,7 +195,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Gives each empty serialized field of the prefab's components what the engine would have:
-        /// a blank child object for a component or GameObject field (with the components the prefab
+        /// a blank child object for a [SerializeField] component or GameObject field (a script's
+        /// public object fields are left to its code, as a scene leaves them unset) (with the components the prefab
         /// table lists under the field type's name beside it), a blank asset for an art field, an
         /// empty string, array or list, a new plain serializable object.
         /// </summary>
@@ -204,6 +205,10 @@ namespace UnityEngine
             foreach (FieldInfo f in SerializedFields(target.GetType()))
             {
                 if (f.GetValue(target) != null && !(f.GetValue(target) is Object && !(Object)f.GetValue(target)))
+                {
+                    continue;
+                }
+                if (f.IsPublic && f.DeclaringType.Assembly != typeof(Object).Assembly && typeof(Object).IsAssignableFrom(f.FieldType))
                 {
                     continue;
                 }
