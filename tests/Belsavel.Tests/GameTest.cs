@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using Belsavel.CellBoard;
 using Belsavel.Game;
+using Belsavel.InputHandling;
 using GameServer;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -36,6 +39,32 @@ namespace Belsavel.Tests
         protected static void Run(float seconds)
         {
             EngineLoop.Run(seconds);
+        }
+
+        /// <summary>The live component of the type (a shown view, a manager), or null.</summary>
+        protected static T Find<T>() where T : UnityEngine.Object
+        {
+            return UnityEngine.Object.FindObjectOfType<T>();
+        }
+
+        /// <summary>The board cell holding the item.</summary>
+        protected static Cell CellOf(int itemId)
+        {
+            return Cell.GetCellWithItemId(itemId);
+        }
+
+        /// <summary>A player's tap on a board object, then a frame.</summary>
+        protected static void Tap(Component target)
+        {
+            target.GetComponent<TappableObject>().Tap();
+            Run(0.1f);
+        }
+
+        /// <summary>A player's tap on a button, then a frame.</summary>
+        protected static void Click(Button button)
+        {
+            button.onClick.Invoke();
+            Run(0.1f);
         }
 
         private void OnLog(string text, string stackTrace, LogType type)
