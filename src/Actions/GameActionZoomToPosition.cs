@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using Belsavel.CameraTools;
 using UnityEngine;
 
@@ -6,7 +7,8 @@ namespace Belsavel.Actions
 {
     /// <summary>
     /// Zooms the camera in on a point; Undo takes the camera back from the last zoom (whichever
-    /// action made it) and then tells CameraUndoZoomedToPositionFinished.
+    /// action made it) and, once that move is over (the next frame), tells
+    /// CameraUndoZoomedToPositionFinished.
     /// </summary>
     public class GameActionZoomToPosition
     {
@@ -27,6 +29,12 @@ namespace Belsavel.Actions
         public void Undo()
         {
             CameraController.Instance.UndoZoom();
+            CameraController.Instance.StartCoroutine(TellUndoFinished());
+        }
+
+        private static IEnumerator TellUndoFinished()
+        {
+            yield return null;
             if (CameraUndoZoomedToPositionFinished != null)
             {
                 CameraUndoZoomedToPositionFinished();

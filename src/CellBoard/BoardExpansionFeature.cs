@@ -4,8 +4,9 @@ using UnityEngine;
 namespace Belsavel.CellBoard
 {
     /// <summary>
-    /// Shows a sign on each expansion block the player may take now (kBlockSize squares a block),
-    /// kept up to date with the player's expansion records. The start gives it its model.
+    /// Shows a sign (the "ExpansionSign" prefab, an ExpansionSign) on each expansion block the
+    /// player may take now or is building (kBlockSize squares a block), kept up to date with the
+    /// player's expansion records. The start gives it its model.
     /// </summary>
     public class BoardExpansionFeature : MonoBehaviour
     {
@@ -59,11 +60,13 @@ namespace Belsavel.CellBoard
             }
             foreach (IExpansionMessage expansion in BoardExpansionFeatureModel.ExpansionListModel.AllExpansions)
             {
-                if (_model.IsAdjacentExpansion(expansion))
+                ExpansionMessage block = expansion.BaseExpansion;
+                UserExpansionMessage userExpansion = _model.UserExpansion(block.expansionId);
+                if (_model.IsAdjacentExpansion(expansion) || (userExpansion != null && !userExpansion.IsComplete))
                 {
-                    ExpansionMessage block = expansion.BaseExpansion;
-                    GameObject sign = new GameObject("Expansion Sign " + block.expansionId);
-                    sign.transform.SetParent(transform, false);
+                    GameObject sign = Instantiate(Resources.Load<GameObject>("ExpansionSign"), transform);
+                    sign.name = "Expansion Sign " + block.expansionId;
+                    sign.GetComponent<ExpansionSign>().Configure(this, expansion);
                     sign.transform.localPosition = new Vector3(block.ServerX * kBlockSize, 0f, block.ServerZ * kBlockSize);
                     s_signs.Add(sign);
                 }

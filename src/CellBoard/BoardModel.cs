@@ -6,16 +6,10 @@ namespace Belsavel.CellBoard
     /// The board's walls and expansion ground, and the board's extent: the squares from the
     /// lowest to the highest cell and wall square, worked out again after ClearBoundingRectCache.
     /// </summary>
-    public class BoardModel
+    public class BoardModel : Singleton<BoardModel>
     {
-        private static readonly BoardModel s_instance = new BoardModel();
         private bool _hasRect;
         private int _minX, _minZ, _maxX, _maxZ;
-
-        public static BoardModel Instance
-        {
-            get { return s_instance; }
-        }
 
         public WallFeatureMessage Walls = new WallFeatureMessage();
 

@@ -1,4 +1,5 @@
 using Belsavel.Currency;
+using Belsavel.Game;
 using Belsavel.Items;
 using UnityEngine;
 
@@ -91,9 +92,11 @@ namespace Belsavel.CellBoard
             return true;
         }
 
+        /// <summary>While it may be turned, when its item is one that turns.</summary>
         public bool CanRotateEditableItem()
         {
-            return GetComponent<RotatableCell>() != null;
+            AppItemMessage item = AppItemList.Instance.LoadById(ItemId);
+            return GetComponent<RotatableCell>() != null && item != null && item.IsRotatable;
         }
 
         public void RotateEditableItem()

@@ -51,5 +51,10 @@ public class AppDiscoverRecipesAchievements : MonoBehaviour, IEventListener
     {
         AttachToEvents();
     }
+
+    void OnDestroy()
+    {
+        DetachFromEvents();
+    }
 }
 }

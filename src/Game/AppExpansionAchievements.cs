@@ -51,5 +51,10 @@ public class AppExpansionAchievements : MonoBehaviour, IEventListener
     {
         AttachToEvents();
     }
+
+    void OnDestroy()
+    {
+        DetachFromEvents();
+    }
 }
 }

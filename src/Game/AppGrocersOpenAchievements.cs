@@ -91,5 +91,10 @@ public class AppGrocersOpenAchievements : MonoBehaviour, IEventListener
     {
         AttachToEvents();
     }
+
+    void OnDestroy()
+    {
+        DetachFromEvents();
+    }
 }
 }

@@ -10,7 +10,9 @@ using Belsavel.Core.GameContext;
 using Belsavel.Core.Initialization;
 using Belsavel.Currency;
 using Belsavel.Game.Crafting;
+using Belsavel.Game.InteractiveReward;
 using Belsavel.Game.Mastery;
+using Belsavel.Loot;
 using Belsavel.Quests;
 using Belsavel.Social;
 using Belsavel.Tutorials;
@@ -68,9 +70,9 @@ namespace Belsavel.Game
             AddSceneObject<ChangeEventController>();
             FollowProgress(AddSceneObject<StartUpNotificationPrompt>());
             AddSceneObject<AppRewardFactory>();
+            AddSceneObject<LootDropManager>().PositionFinder = new AppInteractiveRewardPositionFinder();
             AddSceneObject<CameraController>();
             AddSceneObject<AudioController>();
-            new GameObject("HUDViewManager").AddComponent<ViewManager>();
         }
 
         /// <summary>
@@ -103,6 +105,7 @@ namespace Belsavel.Game
             AddSceneObject<AppliancePreAuthNotificationPrompt>();
             AddSceneObject<CookingEventPresenter>();
             AddSceneObject<AppFBIncentivizedLoginRewarder>();
+            AddSceneObject<LocalNotificationScheduler>();
             GrocerOrderRegistry.Initialize();
 
             AppBoard board = AppBoard.Instance;

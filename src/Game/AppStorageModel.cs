@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Core.ChangeEvents;
@@ -164,7 +165,7 @@ namespace Belsavel.Game
 
         /// <summary>
         /// Finds the item the player can get more of this item from. For an ingredient, the grocer
-        /// whose type equals its ingredient mask; failing that, if it is also an appliance, the
+        /// whose type is a bit of its ingredient mask; failing that, if it is also an appliance, the
         /// first non-ingredient appliance by display order. For a part, its source item; otherwise
         /// 0. Needs OnItemListChanged to have filled _grocerMap first.
         /// </summary>
@@ -174,9 +175,10 @@ namespace Belsavel.Game
             if (message.IsIngredient)
             {
                 int ingredientMask = message.IngredientItem.IngredientTypeMask;
-                if (message.IngredientItem != null && _grocerMap.ContainsKey(ingredientMask))
+                int grocerType = _grocerMap.Keys.FirstOrDefault(message.IsIngredientForGrocer);
+                if (message.IngredientItem != null && _grocerMap.ContainsKey(grocerType))
                 {
-                    return _grocerMap[ingredientMask].ItemId;
+                    return _grocerMap[grocerType].ItemId;
                 }
                 else if (message.IsAppliance)
                 {
@@ -432,29 +434,6 @@ namespace Belsavel.Game
             // Infinite Storage
             bool infiniteBin = BoardStorageManager.Instance.GetStorageTypeForItem(itemId) == kInfiniteStorageId;
             return !infiniteBin && base.CanDiscardItem(itemId, amount);
-        }
-    }
-
-    // The class doesn't have any extra as the EditMenuSlot will take care of sending
-    //  the DragMotionBegin and DragMotionEnd. The class subscribes to these 2 message
-    //  so that we can have different behavior when dealing with walld eco.
-    public class AppWallDecoItemEditMenu : AppItemEditMenu
-    {
-
-        /// <summary>
-        /// Attach and detach must subscribe and unsubscribe the same handlers, or the handlers stay
-        /// registered on the static events.
-        /// </summary>
-        protected override void AttachEvents()
-        {
-            WallDecoEventManager.OnWallDecoDragStarted += HandleDragMovementStarted;
-            WallDecoEventManager.OnWallDecoDragEnded += HandleDragMovementEnded;
-        }
-
-        protected override void DetachEvents()
-        {
-            WallDecoEventManager.OnWallDecoDragStarted -= HandleDragMovementStarted;
-            WallDecoEventManager.OnWallDecoDragEnded -= HandleDragMovementEnded;
         }
     }
 }

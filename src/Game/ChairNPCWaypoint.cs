@@ -5,11 +5,16 @@ namespace Belsavel.Game
 {
     /// <summary>
     /// The seat of a chair; its table is the nearest table beside the chair, wherever the two
-    /// stand now.
+    /// stand now. The seat is open while no customer holds its table.
     /// </summary>
     public class ChairNPCWaypoint : NPCWaypoint
     {
         private const float kMaxTableDistance = 1.5f;
+
+        public override bool IsOpen
+        {
+            get { return Table == null || Table.NPCHoldingReservation == null; }
+        }
 
         public TableCellBehaviour Table
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Core.ChangeEvents;
@@ -135,11 +136,11 @@ namespace Belsavel.Game
             return true;
         }
 
-        /// <summary>Opens the cooking dialog with the recipes of this appliance.</summary>
+        /// <summary>Opens the cooking dialog with a copy of this appliance's recipes (the dialog filters its list).</summary>
         public void PresentCraftView()
         {
             AppItemMessage appliance = AppItemList.Instance.LoadById(Record.itemId);
-            CookingViewController controller = new CookingViewController(Singleton<ApplianceCraftList>.Instance.GetCraftListForApplianceType(ApplianceType),
+            CookingViewController controller = new CookingViewController(new List<AppCraftMessage>(Singleton<ApplianceCraftList>.Instance.GetCraftListForApplianceType(ApplianceType)),
                 CellId, appliance != null ? appliance.ApplianceItem : null);
             CookingViewController.Present(controller, ViewPresentation.Immediate);
         }

@@ -61,6 +61,10 @@ namespace Belsavel.Game {
 		
 			// Unsubscribes through the helper directly instead of the extension used to subscribe.
 			view.GetComponent<ViewShowHideHelper>().Unsubscribe(this);
+			CounterConfirmQuickSellView sellView = view.GetComponent<CounterConfirmQuickSellView>();
+			if (sellView != null) { sellView.SellFavorTapped -= OnFavorSell; sellView.SellSocialTapped -= OnSocialSell; }
+			CounterConfirmDiscardView discardView = view.GetComponent<CounterConfirmDiscardView>();
+			if (discardView != null) { discardView.DiscardTapped -= this.Discard; }
 		}
 		
 		private AppItemMessage Item { get; set; }
@@ -134,8 +138,7 @@ namespace Belsavel.Game {
 				_dialog = dialog;
 				CounterConfirmQuickSellView view = dialog.GetComponent<CounterConfirmQuickSellView>();
 				view.Configure(this);
-				// ReuseOrCreate may hand back a dialog whose view already has these handlers, so
-				// reuse adds another subscription.
+				// OnViewDismiss removes these handlers, so a reused dialog calls only this controller.
 				view.SellFavorTapped   += OnFavorSell;
 				view.SellSocialTapped += OnSocialSell;
 				

@@ -368,16 +368,18 @@ namespace Belsavel.Game
                 return false;
             }
 
-            // The item id and tip are read before serving; if serving fails, these stay set and
-            // HasFood becomes true.
-            _foodItemId = counter.SecondaryItemId;
-            _tipAmount = counter.IncomeFromServingQuantity(kFoodAmountGrabbedFromCounter);
+            // The item id and tip are read before serving (the last serving clears the counter)
+            // and kept only when serving succeeds.
+            int foodItemId = counter.SecondaryItemId;
+            int tipAmount = counter.IncomeFromServingQuantity(kFoodAmountGrabbedFromCounter);
 
             if (!counter.ServeFood(kFoodAmountGrabbedFromCounter))
             {
                 return false;
             }
 
+            _foodItemId = foodItemId;
+            _tipAmount = tipAmount;
             return true;
         }
 

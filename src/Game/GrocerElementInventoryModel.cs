@@ -248,7 +248,7 @@ namespace Belsavel.Game
                 }
                 else
                 {
-                    grocerItem = new UserGrocerItemMessage();
+                    grocerItem = new UserGrocerItemMessage(ingredientItemId);
                     // A record is created even for expired ingredients. Only the shop list leaves
                     // them out.
                     userGrocerMessage.data[ingredientItemId] = grocerItem;

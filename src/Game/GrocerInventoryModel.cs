@@ -11,17 +11,17 @@ namespace Belsavel.Game
 {
     /// <summary>
     /// Tracks which shop is open, by its index in GrocerOrderRegistry, and caches one element model
-    /// per index.
+    /// per grocer.
     /// </summary>
     public class GrocerInventoryModel : IGrocerInventoryDataSource, IGrocerInventoryDelegate
     {
         private int _currentShopIndex;
 
         /// <summary>
-        /// Keyed by shop index. Entries are never removed or replaced here, so an index keeps its
-        /// first model even after the registry is rebuilt.
+        /// Keyed by the grocer's cell id, since a shop's index moves when the order is re-sorted;
+        /// emptied when the model is refreshed.
         /// </summary>
-        private Dictionary<int, GrocerElementInventoryModel> _cachedGrocerModels = new Dictionary<int, GrocerElementInventoryModel> ();
+        private Dictionary<ulong, GrocerElementInventoryModel> _cachedGrocerModels = new Dictionary<ulong, GrocerElementInventoryModel> ();
 
         public GrocerInventoryModel ()
         {
@@ -67,12 +67,12 @@ namespace Belsavel.Game
         {
             get
             {				
-                if (!_cachedGrocerModels.ContainsKey (this._currentShopIndex))
+                if (!_cachedGrocerModels.ContainsKey (this.CurrentGrocerCellId))
                 {
                     return null;
                 }
 
-                return _cachedGrocerModels [this._currentShopIndex];
+                return _cachedGrocerModels [this.CurrentGrocerCellId];
             }
         }
 
@@ -144,6 +144,7 @@ namespace Belsavel.Game
             // Rebuilds the registry first, so the default grocer and all indexes reflect the new
             // board state.
             GrocerOrderRegistry.Initialize();
+            _cachedGrocerModels.Clear();
             GrocerOrderEntry defaultGrocer = GrocerOrderRegistry.DefaultGrocer;
 
             if (defaultGrocer != null)
@@ -203,11 +204,6 @@ namespace Belsavel.Game
 
         public GrocerElementInventoryModel LoadGrocerModel(int shopIndex)
         {
-            if (_cachedGrocerModels.ContainsKey (shopIndex))
-            {
-                return _cachedGrocerModels [shopIndex];
-            }
-
             GrocerOrderEntry entry = GrocerOrderRegistry.GrocerOrderAtIndex(shopIndex);
 
             if(entry == null)
@@ -215,8 +211,13 @@ namespace Belsavel.Game
                 return null;
             }
 
+            if (_cachedGrocerModels.ContainsKey (entry.cellId))
+            {
+                return _cachedGrocerModels [entry.cellId];
+            }
+
             GrocerElementInventoryModel grocerModelElement = new GrocerElementInventoryModel (entry.cellId, entry.itemId);
-            _cachedGrocerModels.Add (shopIndex, grocerModelElement);
+            _cachedGrocerModels.Add (entry.cellId, grocerModelElement);
 
             return grocerModelElement;
         }

@@ -121,9 +121,8 @@ namespace Belsavel.Game
         public static GrocerOrderEntry GrocerOrderWithItemId(int itemId)
         {
             int baseItemId = Singleton<ItemUpgradeManager>.Instance.BaseItemId(itemId);
-            // Unlike the other lookups this uses First, which throws when no grocer shares the
-            // base item id; check ContainsItemId first.
-            return _grocerOrders.Values.First((grocerOrder) => grocerOrder.baseItemId == baseItemId);
+            // Null when no grocer shares the base item id.
+            return _grocerOrders.Values.FirstOrDefault((grocerOrder) => grocerOrder.baseItemId == baseItemId);
         }
 
         public static GrocerOrderEntry GrocerOrderWithCellId(ulong cellId)

@@ -10,11 +10,12 @@ namespace Belsavel.Game
     /// <summary>
     /// The HUD's data and buttons: wallet, level and experience, social points, quest arrow,
     /// badges for new shop items and social messages, the value pack and featured event buttons.
-    /// The HUD follows the HUD state stack and refreshes when a shown value changes.
+    /// The HUD follows the HUD state stack, Idle at its bottom, and refreshes when a shown value changes.
     /// </summary>
     public class HUDViewController
     {
         private const int kFeaturedSlot = 0;
+        private const string kHUDViewManagerName = "HUDViewManager";
 
         private HUDView _hudView;
         private int _unviewedUnlockedItems = -1;
@@ -47,8 +48,11 @@ namespace Belsavel.Game
         {
             ViewManagerRegistry.MainViewManager.ReuseOrCreate<ReusableView>("HUDView", view =>
             {
+                // The HUD's own view manager is the one the sliders ask for by name.
+                view.GetComponentInChildren<ViewManager>(true).name = kHUDViewManagerName;
                 _hudView = view.GetComponent<HUDView>();
                 _hudView.Configure(this);
+                HUDStack.Instance.Initialize(HUDStack.State.Idle);
                 HUDStack.Instance.OnStackChanged += OnHUDStackChanged;
                 QuestArrow.StatusChanged += _hudView.RefreshAnimationState;
                 view.GetOrAddComponent<HUDValueWatcher>().ValuesChanged = _hudView.Refresh;

@@ -42,11 +42,11 @@ namespace Belsavel.Game
                 
                 // Example: intervalMax 3600, left 1000 ago, gives 2600 until the reminder.
                 long triggerTime = intervalMax - (TimeUtils.Now - lastLeaveTime);
-                // Returns at once, so special customers later in the list get no reminder either.
-                if (triggerTime < 0) return scheduleList;
+                // Skips only this customer; later ones still get their reminders.
+                if (triggerTime < 0) continue;
                 
                 var itemMessage = Singleton<AppItemList>.Instance.LoadById(itemId);
-                if (itemMessage == null) return scheduleList;
+                if (itemMessage == null) continue;
                 
                 object[] parameters = new object[] { itemMessage.BaseItem.name};
                 scheduleList.Add(new AppScheduleLocalNotification(4,
@@ -91,9 +91,9 @@ namespace Belsavel.Game
             allProbability += AppConstants.Instance.DefaultCustomerArrivalProbablity;
             // Key 0 stands for a default customer and takes part in the draw with its own weight.
             probabilities.Add(0, AppConstants.Instance.DefaultCustomerArrivalProbablity);
-            // Integer Range excludes the upper bound, so guess runs from 1 to allProbability minus
+            // Integer Range excludes the upper bound, so guess runs from 0 to allProbability minus
             // 1.
-            int guess = UnityEngine.Random.Range(1, allProbability);
+            int guess = UnityEngine.Random.Range(0, allProbability);
 
             int sum = 0;
 
@@ -101,7 +101,7 @@ namespace Belsavel.Game
              {
                  sum += customerProbability.Value;
 
-                 // Example: weights 10 and 90 give sums 10 and 100; guesses 1 to 9 pick the first.
+                 // Example: weights 10 and 90 give sums 10 and 100; guesses 0 to 9 pick the first.
                  if (guess < sum)
                      return customerProbability.Key;
              }

@@ -122,7 +122,7 @@ namespace Belsavel.Game
                 AppLootDropMessage drop = drops.Where(d => d.IsValid()).OrderByDescending(d => d.baseLootDrop.priority).FirstOrDefault();
                 if (drop != null)
                 {
-                    loot.Add(new ItemReward(drop.baseLootDrop.reward.itemId, drop.baseLootDrop.reward.quantity, false, true));
+                    loot.AddRange(RewardFactoryManager.GetFactory().MakeRewardsWithDescriptor(drop.baseLootDrop.reward));
                 }
             }
             return loot;

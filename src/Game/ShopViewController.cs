@@ -55,8 +55,12 @@ namespace Belsavel.Game
             });
         }
 
+        /// <summary>
+        /// Closing the shop ends the item editing it was opened for.
+        /// </summary>
         public void OnViewDismiss(GameObject view)
         {
+            GameModeManager.Instance.DisableCurrentGameMode();
             MarkShownItemsSeen();
             _itemCollectionViewController.Cleanup();
             HUDStack.Instance.Remove(HUDStack.State.Edit);
@@ -102,11 +106,12 @@ namespace Belsavel.Game
         }
 
         /// <summary>
-        /// Lifts a new item of this kind onto the board to be placed; it is paid for (or taken from
-        /// storage) only when the player confirms the spot.
+        /// Lifts a new item of this kind onto the board to be placed, in place of any item being
+        /// edited; it is paid for (or taken from storage) only when the player confirms the spot.
         /// </summary>
         public void OnItemTapped(int itemId)
         {
+            GameModeManager.Instance.DisableCurrentGameMode();
             Cell cell = BoardManager.Instance.CreateItem(itemId);
             cell.gameObject.GetOrAddComponent<EditableItemEditModeHandler>();
             var moveViewController = new ItemMoveViewController(cell.GetComponent<IEditableItem>());

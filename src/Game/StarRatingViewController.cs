@@ -9,7 +9,7 @@ namespace Belsavel.Game
     /// Pushes the dialog through the presentation queue; the dialog closes with the Android back
     /// button and drops the canvas snapshot.
     /// </summary>
-    public class StarRatingViewController
+    public class StarRatingViewController : IViewEventSubscriber, IViewDismissSubscriber
     {
         public static void Present(StarRatingViewController controller, ViewPresentation type)
         {
@@ -23,9 +23,15 @@ namespace Belsavel.Game
             {
                 dialog.GetOrAddComponent<AndroidBackDefaultHideBehavior>();
                 dialog.GetOrAddComponent<SnapshotRemovalBehavior>();
+                dialog.SubscribeToViewEvents(this);
                 dialog.Show();
 
             });
+        }
+
+        public void OnViewDismiss(GameObject view)
+        {
+            ViewPresentationManager.Instance.Remove(ShowView);
         }
     }
 }

@@ -18,6 +18,12 @@ namespace Belsavel.Game
             
         }
 
+        /// <summary>The saved state's key, the one GrocerInventoryManager refreshes on.</summary>
+        protected override string ContextKey
+        {
+            get { return "UserGrocerItems"; }
+        }
+
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator ()
         {
             return Data.data.Values.GetEnumerator();

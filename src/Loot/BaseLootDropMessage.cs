@@ -5,7 +5,10 @@ using ProtoBuf;
 
 namespace Belsavel.Loot
 {
-    /// <summary>A loot table entry: its reward, its window (seconds; 0 is open) and its priority.</summary>
+    /// <summary>
+    /// A loot table entry: its reward, its window (seconds; 0 is open), its priority, and for a
+    /// change event's loot the item it needs (0: any) and its chance in percent.
+    /// </summary>
     [ProtoContract, Serializable]
     public class BaseLootDropMessage : ProtobufMessage
     {
@@ -20,6 +23,12 @@ namespace Belsavel.Loot
 
         [ProtoMember(4)]
         public int priority;
+
+        [ProtoMember(5)]
+        public int itemId;
+
+        [ProtoMember(6)]
+        public int chance;
 
         /// <summary>True while the entry has a reward and its window is open.</summary>
         public bool IsValid()

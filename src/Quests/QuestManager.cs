@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Core.GameContext;
 using Belsavel.Crafting;
@@ -270,8 +271,11 @@ namespace Belsavel.Quests
             }
         }
 
-        /// <summary>Credits a spend reported for one task of one quest.</summary>
-        private void CreditTask(int questId, int taskIndex, QuestTaskType type, long amount)
+        /// <summary>
+        /// Credits a spend reported for one task of one quest, once what the task still lacks is
+        /// taken from the wallet (coins) or the pantry (items).
+        /// </summary>
+        private void CreditTask(int questId, int taskIndex, QuestTaskType type, int itemId, long amount)
         {
             Quest quest = LoadQuestById(questId) as Quest;
             if (quest == null || !quest.IsActive || quest.IsExpired || taskIndex < 0 || taskIndex >= quest.Tasks.Count)
@@ -279,10 +283,18 @@ namespace Belsavel.Quests
                 return;
             }
             IQuestTask task = quest.Tasks[taskIndex];
-            if (task.GetTaskType() == type && !task.IsComplete)
+            int spent = (int)System.Math.Min(amount, task.GetTargetAsInt() - task.GetProgressAsInt());
+            if (task.GetTaskType() == type && !task.IsComplete && Spend(type, itemId, spent))
             {
-                Advance(task, amount);
+                Advance(task, spent);
             }
+        }
+
+        private static bool Spend(QuestTaskType type, int itemId, int amount)
+        {
+            return type == QuestTaskType.QuestTaskSpendCoins
+                ? CurrencyManager.Instance.SpendCurrency(amount, CurrencyManager.CurrencyType.CASH)
+                : BoardStorageManager.Instance.RemoveBoardItem(itemId, amount);
         }
 
         private void Advance(IQuestTask task, long amount)
@@ -361,10 +373,10 @@ namespace Belsavel.Quests
                     CountForTasks(QuestTaskType.QuestTaskCollectIngredients, collect.ItemId, 0, 1);
                     break;
                 case SpendCoinsOnQuestEvent coins:
-                    CreditTask(coins.QuestId, coins.TaskIndex, QuestTaskType.QuestTaskSpendCoins, coins.Amount);
+                    CreditTask(coins.QuestId, coins.TaskIndex, QuestTaskType.QuestTaskSpendCoins, 0, coins.Amount);
                     break;
                 case SpendInventoryItemOnQuestEvent items:
-                    CreditTask(items.QuestId, items.TaskIndex, QuestTaskType.QuestTaskSpendInventoryItems, items.Amount);
+                    CreditTask(items.QuestId, items.TaskIndex, QuestTaskType.QuestTaskSpendInventoryItems, items.ItemId, items.Amount);
                     break;
             }
         }

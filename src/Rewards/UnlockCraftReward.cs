@@ -3,7 +3,7 @@ using Belsavel.Game;
 
 namespace Belsavel.Rewards
 {
-    /// <summary>A craft unlocked; the app says how (UnlockCraftRewardHook).</summary>
+    /// <summary>A craft unlocked (the id of the discovery craft that teaches it); the app says how (UnlockCraftRewardHook).</summary>
     public class UnlockCraftReward : Reward
     {
         public static Action<UnlockCraftReward> UnlockCraftRewardHook;
@@ -30,14 +30,14 @@ namespace Belsavel.Rewards
 
         public override string DisplaySpriteName()
         {
-            AppCraftMessage craft = AppCraftList.Instance.LoadById(_craftId);
+            AppCraftMessage craft = DiscoveryManager.Instance.CraftLearnedByDiscovery(_craftId);
             AppItemMessage product = craft == null ? null : craft.ProductItemMessage;
             return product == null ? string.Empty : product.CellBoardItem.thumbnail;
         }
 
         public override string DisplayText()
         {
-            AppCraftMessage craft = AppCraftList.Instance.LoadById(_craftId);
+            AppCraftMessage craft = DiscoveryManager.Instance.CraftLearnedByDiscovery(_craftId);
             return craft == null ? string.Empty : craft.Name;
         }
     }

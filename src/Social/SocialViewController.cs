@@ -155,6 +155,7 @@ namespace Belsavel.Social
 
 		private void HideView()
 		{
+			ProcessingViewController.Dismiss();
 			// Without a dialog no dismiss callback will run, so the listener is removed here.
 			if(_socialView)
 				_socialView.GetComponent<Dialog>().Hide();

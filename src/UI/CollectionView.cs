@@ -6,9 +6,11 @@ namespace Belsavel.UI
 {
     /// <summary>
     /// Makes one element under itself per index of the data provider, from the prefab the provider
-    /// names, and has the subscriber fill and clear them. A reload keeps an element whose prefab is
-    /// unchanged (cleaned up and set up again). Selection goes through ElementSelector, scrolling
-    /// through SpatialHandler; components beside it hear OnCollectionLayoutComplete.
+    /// names, and has the subscriber fill and clear them; a wrap provider gets its allocated count of
+    /// elements instead, showing the indices from its starting one on, wrapped around. A reload keeps
+    /// an element whose prefab is unchanged (cleaned up and set up again). Selection goes through
+    /// ElementSelector, scrolling through SpatialHandler; components beside it hear
+    /// OnCollectionLayoutComplete.
     /// </summary>
     public class CollectionView : MonoBehaviour, ICollectionView
     {
@@ -49,14 +51,17 @@ namespace Belsavel.UI
                 Cleanup(element);
             }
             int count = DataProvider == null ? 0 : DataProvider.GetElementsCount();
-            while (_elements.Count > count)
+            ICollectionWrapViewDataProvider wrap = DataProvider as ICollectionWrapViewDataProvider;
+            int slots = wrap != null && count > 0 ? wrap.GetAllocatedElementsCount() : count;
+            while (_elements.Count > slots)
             {
                 Discard(_elements[_elements.Count - 1]);
                 _elements.RemoveAt(_elements.Count - 1);
             }
-            for (int i = 0; i < count; i++)
+            for (int i = 0; i < slots; i++)
             {
-                string prefab = DataProvider.GetElementName(i);
+                int index = wrap != null ? MathUtils.Wrap(wrap.GetStartingElementIndex() + i, 0, count) : i;
+                string prefab = DataProvider.GetElementName(index);
                 if (i == _elements.Count)
                 {
                     _elements.Add(Make(prefab));
@@ -66,7 +71,7 @@ namespace Belsavel.UI
                     Discard(_elements[i]);
                     _elements[i] = Make(prefab);
                 }
-                Setup(_elements[i], i);
+                Setup(_elements[i], i, index);
             }
             foreach (ICollectionViewCallbackSubscriber subscriber in GetComponents<ICollectionViewCallbackSubscriber>())
             {
@@ -88,7 +93,7 @@ namespace Belsavel.UI
                 Discard(_elements[index]);
                 _elements[index] = Make(prefab);
             }
-            Setup(_elements[index], index);
+            Setup(_elements[index], index, index);
         }
 
         /// <summary>Gives every selectable element the selector's state.</summary>
@@ -115,14 +120,14 @@ namespace Belsavel.UI
             return element;
         }
 
-        private void Setup(Element element, int index)
+        private void Setup(Element element, int slot, int index)
         {
             if (element.View == null)
             {
                 return;
             }
             element.View.Index = index;
-            element.Object.transform.SetSiblingIndex(index);
+            element.Object.transform.SetSiblingIndex(slot);
             Size size = DataProvider.GetElementSize(index);
             ((RectTransform)element.Object.transform).sizeDelta = new Vector2(size.width, size.height);
             if (ElementCallbackSubscriber != null)

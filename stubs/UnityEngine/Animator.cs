@@ -293,6 +293,7 @@ namespace UnityEngine
             return _triggers.Contains(condition) || GetBool(condition);
         }
 
+        /// <summary>The state's behaviours, after those of the sub-state machine holding it (outer first).</summary>
         private IEnumerable<StateMachineBehaviour> BehavioursOf(string state)
         {
             List<StateMachineBehaviour> own;
@@ -301,7 +302,7 @@ namespace UnityEngine
             List<StateMachineBehaviour> machineBehaviours;
             if (machine != null && _machineBehaviours.TryGetValue(machine, out machineBehaviours))
             {
-                result = result.Concat(machineBehaviours);
+                result = machineBehaviours.Concat(result);
             }
             return result.ToArray();
         }

@@ -196,8 +196,9 @@ namespace UnityEngine
         /// <summary>
         /// Gives each empty serialized field of the prefab's components what the engine would have:
         /// a blank child object for a [SerializeField] component or GameObject field (a script's
-        /// public object fields are left to its code, as a scene leaves them unset) (with the components the prefab
-        /// table lists under the field type's name beside it), a blank asset for an art field, an
+        /// public object fields without [SerializeField] are left to its code, as a scene leaves them unset) (with the components the prefab
+        /// table lists under the field type's name beside it; a GameObject field's child gets those listed
+        /// under "Type._field"), a blank asset for an art field, an
         /// empty string, array or list, a new plain serializable object.
         /// </summary>
         public static void FillBlanks(object target, GameObject owner, int depth)
@@ -208,7 +209,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (f.IsPublic && f.DeclaringType.Assembly != typeof(Object).Assembly && typeof(Object).IsAssignableFrom(f.FieldType))
+                if (f.IsPublic && !f.IsDefined(typeof(SerializeField), true) && f.DeclaringType.Assembly != typeof(Object).Assembly && typeof(Object).IsAssignableFrom(f.FieldType))
                 {
                     continue;
                 }
@@ -217,6 +218,30 @@ namespace UnityEngine
                 {
                     f.SetValue(target, blank);
                 }
+                string[] listed = blank is GameObject ? Resources.ComponentsOf(f.DeclaringType.Name + "." + f.Name) : null;
+                foreach (string component in listed ?? new string[0])
+                {
+                    ((GameObject)blank).AddComponent(Resources.FindType(component));
+                }
+            }
+        }
+
+        /// <summary>Sets the component's list or array field of that name to count blank children, as a prefab's slots.</summary>
+        public static void FillList(Component target, string fieldName, int count, GameObject owner)
+        {
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                if (f.Name != fieldName)
+                {
+                    continue;
+                }
+                Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+                Array items = Array.CreateInstance(element, count);
+                for (int i = 0; i < count; i++)
+                {
+                    items.SetValue(Blank(element, fieldName + i, owner, 0), i);
+                }
+                f.SetValue(target, f.FieldType.IsArray ? items : Activator.CreateInstance(f.FieldType, items));
             }
         }
 

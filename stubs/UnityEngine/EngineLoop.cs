@@ -126,8 +126,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Empties the scene (OnDisable and OnDestroy run), clears PlayerPrefs, time and the
-        /// loaded resources: a fresh start for the next run.
+        /// Empties the scene (OnDisable and OnDestroy run), clears PlayerPrefs, time, the random
+        /// numbers and the loaded resources: a fresh start for the next run.
         /// </summary>
         public static void Reset()
         {
@@ -139,6 +139,7 @@ namespace UnityEngine
             s_pendingDestroy.Clear();
             PlayerPrefs.DeleteAll();
             Time.Reset();
+            Random.InitState(1);
             Resources.UnloadAll();
             Application.OpenedUrls.Clear();
         }

@@ -12,8 +12,11 @@ namespace UnityEngine
     /// Loads what the game asks for by name. Text assets are files under Root (any extension but
     /// .controller); a prefab is a line of Root/prefabs.json naming the components on it ("Type" or
     /// "UnityEngine.Animator:ControllerName"; a line named after a component type gives the
-    /// components beside it on a blank child made for a field of that type); a controller is Root/&lt;path&gt;.controller. Sprites,
-    /// audio clips, materials, particle prefabs and models ("Models/…") are blank placeholders, never null.
+    /// components beside it on a blank child made for a field of that type, a line named "Type._field" the
+    /// components on the child made for that GameObject field; "_field*N" fills a list or array
+    /// field with N blank children); a controller is Root/&lt;path&gt;.controller. Sprites,
+    /// audio clips, materials, particle prefabs and models ("Models/…", with a renderer) are blank
+    /// placeholders, never null.
     /// </summary>
     public static class Resources
     {
@@ -95,7 +98,7 @@ namespace UnityEngine
                 }
                 if (prefab == null && path.StartsWith(kModelsFolder, StringComparison.Ordinal))
                 {
-                    prefab = BuildAsset(name, new string[0]);
+                    prefab = BuildAsset(name, new[] { typeof(MeshRenderer).FullName });
                 }
                 if (prefab != null)
                 {
@@ -165,7 +168,7 @@ namespace UnityEngine
             try
             {
                 GameObject prefab = new GameObject(name);
-                foreach (string spec in components)
+                foreach (string spec in components.Where(s => !s.Contains('*')))
                 {
                     string[] parts = spec.Split(':');
                     Component component = prefab.AddComponent(FindType(parts[0]));
@@ -173,6 +176,14 @@ namespace UnityEngine
                     if (animator != null && parts.Length > 1)
                     {
                         animator.runtimeAnimatorController = Load<RuntimeAnimatorController>(parts[1]);
+                    }
+                }
+                foreach (string spec in components.Where(s => s.Contains('*')))
+                {
+                    string[] parts = spec.Split('*');
+                    foreach (Component component in prefab.ComponentList.ToArray())
+                    {
+                        Cloner.FillList(component, parts[0], int.Parse(parts[1]), prefab);
                     }
                 }
                 foreach (Component component in prefab.ComponentList.ToArray())

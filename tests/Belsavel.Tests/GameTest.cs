@@ -25,6 +25,12 @@ namespace Belsavel.Tests
         {
             EngineLoop.Reset();
             GameServerStandIn.Reset();
+            Store.StoreStandIn.Reset();
+            Soomla.Profile.SoomlaProfile.Reset();
+            PlatformGames.PlatformGameServices.Reset();
+            PushNotifications.PushNotificationService.Reset();
+            Analytics.JalneLioEndpoint.Sent.Clear();
+            FastSimulationManager.disabled = false;
             Application.logMessageReceived += OnLog;
         }
 

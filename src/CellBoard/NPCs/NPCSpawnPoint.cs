@@ -6,8 +6,8 @@ namespace Belsavel.CellBoard.NPCs
 {
     /// <summary>
     /// Brings NPCs (the prefab npcPrefabName) onto the board at its position, one every
-    /// spawnInterval seconds while there are fewer NPCs than chairs, under SpawnParent (the start
-    /// sets it). NPCSpawnsStopped tells when a spawn point goes.
+    /// spawnInterval seconds while there are fewer NPCs than open chairs, under SpawnParent (the
+    /// start sets it). NPCSpawnsStopped tells when a spawn point goes.
     /// </summary>
     public class NPCSpawnPoint : MonoBehaviour
     {
@@ -35,11 +35,27 @@ namespace Belsavel.CellBoard.NPCs
             _nextSpawnTime = Time.time + spawnInterval;
             if (FindObjectsOfType<NPC>().Length < NPCWaypointManager.GetWaypointsOfType(NPCWaypointType.Chair).Length)
             {
-                PrefabLoader.InstantiateOnObject(SpawnParent != null ? SpawnParent.gameObject : null, npcPrefabName, npc =>
-                {
-                    npc.transform.position = transform.position;
-                });
+                Spawn();
             }
+        }
+
+        /// <summary>Brings one NPC on; a game's spawn point may choose which, or none.</summary>
+        protected virtual void Spawn()
+        {
+            Spawn(npcPrefabName, null);
+        }
+
+        /// <summary>Brings on the prefab's NPC here, then lets the caller set it up.</summary>
+        protected void Spawn(string prefabName, Action<GameObject> setup)
+        {
+            PrefabLoader.InstantiateOnObject(SpawnParent != null ? SpawnParent.gameObject : null, prefabName, npc =>
+            {
+                npc.transform.position = transform.position;
+                if (setup != null)
+                {
+                    setup(npc);
+                }
+            });
         }
 
         private void OnDestroy()

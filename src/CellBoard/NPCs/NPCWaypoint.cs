@@ -22,6 +22,12 @@ namespace Belsavel.CellBoard.NPCs
             return waypoint;
         }
 
+        /// <summary>Whether an NPC may take the waypoint now (a seat may be held for another).</summary>
+        public virtual bool IsOpen
+        {
+            get { return true; }
+        }
+
         /// <summary>The waypoint changed (moved, blocked, freed): NPCs heading to it find their way again.</summary>
         public void UpdateState()
         {

@@ -11,9 +11,10 @@ namespace Belsavel.CellBoard.NPCs
             get { return Object.FindObjectsOfType<NPCWaypoint>().Where(w => w.isActiveAndEnabled).ToArray(); }
         }
 
+        /// <summary>The open waypoints of the type.</summary>
         public static NPCWaypoint[] GetWaypointsOfType(NPCWaypointType type)
         {
-            return Waypoints.Where(w => w.waypointType == type).ToArray();
+            return Waypoints.Where(w => w.waypointType == type && w.IsOpen).ToArray();
         }
     }
 }

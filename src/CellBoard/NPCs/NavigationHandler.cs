@@ -6,19 +6,20 @@ namespace Belsavel.CellBoard.NPCs
 {
     /// <summary>
     /// Takes an NPC to a waypoint: a breadth-first search over the board's squares finds the
-    /// shortest way round the cells and walls (a door's square lets NPCs through), and the NPC
-    /// walks it. Waypoints whose square the NPC enters or leaves are told.
+    /// shortest way round the cells and walls (a door's square lets NPCs through, and is the way
+    /// in from outside the board), and the NPC walks it. Waypoints the NPC comes within half a
+    /// square of, and leaves again, are told.
     /// </summary>
     public class NavigationHandler
     {
-        private const int kBoardMargin = 2;
+        private const float kWaypointReach = 0.55f;
         private static readonly List<NavigationHandler> s_active = new List<NavigationHandler>();
 
         protected NPC _npc;
         protected NPCWaypoint _targetWaypoint;
         protected NPCMovementHandler _movementHandler;
         protected NPCNavigationCallbacks _navigationCallbacks;
-        private (int x, int z)? _square;
+        private readonly HashSet<NPCWaypoint> _waypointsInReach = new HashSet<NPCWaypoint>();
 
         public NavigationHandler(NPC npc)
         {
@@ -91,7 +92,7 @@ namespace Belsavel.CellBoard.NPCs
                 return;
             }
             bool arrived = _movementHandler.Step(deltaTime);
-            UpdateSquare();
+            UpdateWaypointsInReach();
             if (arrived && _targetWaypoint != null)
             {
                 NPCWaypoint reached = _targetWaypoint;
@@ -105,25 +106,20 @@ namespace Belsavel.CellBoard.NPCs
             s_active.Remove(this);
         }
 
-        private void UpdateSquare()
+        /// <summary>Tells the waypoints the NPC has come within reach of, and those it has left.</summary>
+        private void UpdateWaypointsInReach()
         {
-            (int x, int z) square = Square(_npc.transform.position);
-            if (_square == square)
+            foreach (NPCWaypoint waypoint in NPCWaypointManager.Waypoints)
             {
-                return;
-            }
-            NPCWaypoint[] waypoints = NPCWaypointManager.Waypoints;
-            if (_square.HasValue)
-            {
-                foreach (NPCWaypoint waypoint in waypoints.Where(w => Square(w.transform.position) == _square.Value))
+                bool inReach = Vector3.Distance(waypoint.transform.position, _npc.transform.position) <= kWaypointReach;
+                if (inReach && _waypointsInReach.Add(waypoint))
+                {
+                    waypoint.Arrived(_npc);
+                }
+                else if (!inReach && _waypointsInReach.Remove(waypoint))
                 {
                     waypoint.Left(_npc);
                 }
-            }
-            _square = square;
-            foreach (NPCWaypoint waypoint in waypoints.Where(w => Square(w.transform.position) == square))
-            {
-                waypoint.Arrived(_npc);
             }
         }
 
@@ -142,7 +138,7 @@ namespace Belsavel.CellBoard.NPCs
                 (int x, int z) square = open.Dequeue();
                 foreach ((int x, int z) next in new[] { (square.x + 1, square.z), (square.x - 1, square.z), (square.x, square.z + 1), (square.x, square.z - 1) })
                 {
-                    bool free = next == to || (!blocked.Contains(next) && BoardModel.Instance.Contains(next.x, next.z, kBoardMargin));
+                    bool free = next == to || (!blocked.Contains(next) && BoardModel.Instance.Contains(next.x, next.z, 0));
                     if (free && !cameFrom.ContainsKey(next))
                     {
                         cameFrom[next] = square;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using Belsavel.Loot;
 using GameServer;
 using UnityEngine;
 
@@ -7,7 +8,8 @@ namespace Belsavel.Core.ChangeEvents
 {
     /// <summary>
     /// Queues the player's change events and sends them to the game server in order, once a frame,
-    /// as protobuf bytes. An event the server does not accept stays at the head of the queue.
+    /// as protobuf bytes. An event the server does not accept stays at the head of the queue. An
+    /// event that can drop loot drops it as it is added.
     /// </summary>
     public class ChangeEventController : Singleton<ChangeEventController>
     {
@@ -16,6 +18,11 @@ namespace Belsavel.Core.ChangeEvents
         public void AddChangeEvent(IChangeEvent changeEvent)
         {
             _queue.Enqueue(changeEvent);
+            ILootDropChangeEvent lootEvent = changeEvent as ILootDropChangeEvent;
+            if (lootEvent != null)
+            {
+                LootDropManager.Instance.DropLoot(lootEvent);
+            }
         }
 
         void Update()

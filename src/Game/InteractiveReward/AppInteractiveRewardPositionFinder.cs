@@ -19,7 +19,7 @@ namespace Belsavel.Game.InteractiveReward
             // Border the rect by half the width and height so that we have a rect (0f, 0f) to (1, 1)
             Vector3 result = new Vector3(rect.position.x, 0f, rect.position.y);
             result.x += (percentX * rect.width) - (rect.width / 2f);
-            result.y += (percentY * rect.height) - (rect.height / 2f);
+            result.z += (percentY * rect.height) - (rect.height / 2f);
             
             return result;
         }
