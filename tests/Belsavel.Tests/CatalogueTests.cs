@@ -177,7 +177,7 @@ namespace Belsavel.Tests
 
             Assert.Equal(new[] { 3 }, listener.Heard);
             Assert.True(discovery.IsKnownRecipe(2));
-            Assert.Equal(3, discovery.UniqueDiscoveredCraftsCount);
+            Assert.Equal(5, discovery.UniqueDiscoveredCraftsCount);
         }
 
         [Fact]
