@@ -22,11 +22,6 @@ namespace Belsavel.Tests
             Dispose();
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
-        }
-
         /// <summary>A player's hold on a board object; the lift waits 650 ms of real time.</summary>
         private static void Hold(Component target)
         {

@@ -15,10 +15,6 @@ namespace Belsavel.Tests
 {
     public class CatalogueTests : GameTest
     {
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
 
         private static AppItemMessage Item(int itemId)
         {

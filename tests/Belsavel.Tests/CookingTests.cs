@@ -21,11 +21,6 @@ namespace Belsavel.Tests
         private const int kEspressoMachine = 201;
         private const int kTomato = 1100;
 
-        internal static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         private static int Gems
         {
             get { return CurrencyManager.Instance.Balance(CurrencyManager.CurrencyType.FAVORPOINTS); }

@@ -21,16 +21,12 @@ namespace Belsavel.Tests
 {
     public class CurrencyTests : GameTest
     {
-        private static string Label(object owner, string field)
-        {
-            return ((FontController)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner)).text;
-        }
 
         /// <summary>The offer cells shown, in slot order, as "amount/cost".</summary>
         private static string[] Offers()
         {
             return UnityEngine.Object.FindObjectsOfType<CurrencyShopItemView>()
-                .Select(c => Label(c, "_amountText") + "/" + Label(c, "_costText")).ToArray();
+                .Select(c => Text(c, "_amountText") + "/" + Text(c, "_costText")).ToArray();
         }
 
         private static CurrencyShopItemView Offer(int index)
@@ -41,7 +37,7 @@ namespace Belsavel.Tests
         private static string MessageBody()
         {
             MessageView message = Find<MessageView>();
-            return message == null ? null : Label(message, "_bodyLabel");
+            return message == null ? null : Text(message, "_bodyLabel");
         }
 
         private static void HideMessage()
@@ -83,7 +79,7 @@ namespace Belsavel.Tests
             Run(0.2f);
             Assert.Null(Find<MessageView>());
             Assert.Equal(new[] { "20/$1.99", "120/$9.99" }, Offers());
-            Assert.Equal("+20 bonus", Label(Offer(1), "_bonusAmountText"));
+            Assert.Equal("+20 bonus", Text(Offer(1), "_bonusAmountText"));
             Assert.Empty(Errors);
         }
 
@@ -104,7 +100,7 @@ namespace Belsavel.Tests
                 Assert.Equal(550, UserInfo.Instance.Cash);
                 Assert.Equal(15, UserInfo.Instance.FavorAmount);
                 Assert.Equal(new List<int> { 1 }, LastBuyAll().itemIds);
-                Assert.Equal("You got 50 coins!", Label(Find<CurrencyShopConfirmationView>(), "_itemPurchased"));
+                Assert.Equal("You got 50 coins!", Text(Find<CurrencyShopConfirmationView>(), "_itemPurchased"));
 
                 Find<CurrencyShopConfirmationView>().GetComponent<Dialog>().Hide();
                 Run(0.1f);
@@ -115,7 +111,7 @@ namespace Belsavel.Tests
                 Assert.Empty(UnityEngine.Object.FindObjectsOfType<CurrencyShopAnimatedCoinView>());
                 Assert.Equal(1, animationsDone);
                 Assert.True(Find<CurrencyShopView>().GetComponent<CanvasGroup>().interactable);
-                Assert.Equal("550", Label(Find<HUDView>(), "_coinLabel"));
+                Assert.Equal("550", Text(Find<HUDView>(), "_coinLabel"));
                 Assert.Empty(Errors);
             }
             finally
@@ -143,7 +139,7 @@ namespace Belsavel.Tests
             Offer(0).OnBuyButtonPressed();
             Run(0.2f);
             Assert.Equal(40, UserInfo.Instance.FavorAmount);
-            Assert.Equal("You got 20 gems!", Label(Find<CurrencyShopConfirmationView>(), "_itemPurchased"));
+            Assert.Equal("You got 20 gems!", Text(Find<CurrencyShopConfirmationView>(), "_itemPurchased"));
             Assert.Equal(new[] { "gems_small", "gems_small" }, StoreStandIn.Instance.PurchaseRequests);
         }
 
@@ -169,7 +165,7 @@ namespace Belsavel.Tests
             BuyTomatoAtTheGrocer();
 
             NotEnoughCurrencyView dialog = Find<NotEnoughCurrencyView>();
-            Assert.Equal("You need 1 more coins.", Label(dialog, "_requiredActionLabel"));
+            Assert.Equal("You need 1 more coins.", Text(dialog, "_requiredActionLabel"));
             Assert.Equal(new[] { "50/5" }, Offers());
 
             Offer(0).OnBuyButtonPressed();
@@ -193,8 +189,8 @@ namespace Belsavel.Tests
             Offer(0).OnBuyButtonPressed();
             Run(0.2f);
 
-            NotEnoughCurrencyView gems = UnityEngine.Object.FindObjectsOfType<NotEnoughCurrencyView>().Single(v => Label(v, "_headerLabel") == "The gem store");
-            Assert.Equal("You need 5 more gems.", Label(gems, "_requiredActionLabel"));
+            NotEnoughCurrencyView gems = UnityEngine.Object.FindObjectsOfType<NotEnoughCurrencyView>().Single(v => Text(v, "_headerLabel") == "The gem store");
+            Assert.Equal("You need 5 more gems.", Text(gems, "_requiredActionLabel"));
             Assert.Equal(new[] { "50/5", "20/$1.99", "120/$9.99" }, Offers());
 
             Offer(1).OnBuyButtonPressed();
@@ -210,7 +206,7 @@ namespace Belsavel.Tests
             Assert.Equal(20, UserInfo.Instance.FavorAmount);
             Assert.Equal(1, UserInfo.Instance.Cash);
             Assert.False(gems);
-            Assert.Equal("Need more coins?", Label(Find<NotEnoughCurrencyView>(), "_headerLabel"));
+            Assert.Equal("Need more coins?", Text(Find<NotEnoughCurrencyView>(), "_headerLabel"));
         }
 
         [Fact]

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Belsavel.CellBoard;
 using Belsavel.Game;
 using Belsavel.InputHandling;
+using Belsavel.UI;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -64,6 +66,18 @@ namespace Belsavel.Tests
         {
             target.GetComponent<TappableObject>().Tap();
             Run(0.1f);
+        }
+
+        /// <summary>A view's serialized field (its buttons, labels, parts), read as the player sees it.</summary>
+        protected static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>The text of a view's label field.</summary>
+        protected static string Text(object owner, string name)
+        {
+            return Field<FontController>(owner, name).text;
         }
 
         /// <summary>A player's tap on a button, then a frame.</summary>

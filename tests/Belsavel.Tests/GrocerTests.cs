@@ -41,11 +41,6 @@ namespace Belsavel.Tests
             return sent == null ? null : ProtoBuf.Serializer.Deserialize<T>(new MemoryStream(sent.Payload));
         }
 
-        protected static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
-        }
-
         protected static int Stored(int itemId)
         {
             return BoardStorageManager.Instance.GetNumberInStorage(itemId);

@@ -26,16 +26,6 @@ namespace Belsavel.Tests
             PlatformGameServices.Reset();
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
-        private static string Label(object view, string name)
-        {
-            return Field<FontController>(view, name).text;
-        }
-
         private static AudioSource[] Audio
         {
             get { return Find<AudioController>().GetComponents<AudioSource>(); }
@@ -53,17 +43,17 @@ namespace Belsavel.Tests
             HUDView hud = Find<HUDView>();
             GameObject newItemsBadge = Field<FontController>(hud, "_newItemLabel").transform.parent.gameObject;
             string[] labels = { "_coinLabel", "_gemLabel", "_extraCurrency1", "_levelLabel", "_expLabel", "_socialLabel" };
-            Assert.Equal(new[] { "500", "20", "10", "1", "0", "0/50" }, labels.Select(l => Label(hud, l)));
+            Assert.Equal(new[] { "500", "20", "10", "1", "0", "0/50" }, labels.Select(l => Text(hud, l)));
             Assert.False(newItemsBadge.activeSelf);
 
             CurrencyManager.Instance.SpendCurrency(30, CurrencyManager.CurrencyType.CASH);
             new ExperienceReward(30).Apply();
             Run(0.1f);
 
-            Assert.Equal(new[] { "470", "20", "10", "2", "30", "0/50" }, labels.Select(l => Label(hud, l)));
+            Assert.Equal(new[] { "470", "20", "10", "2", "30", "0/50" }, labels.Select(l => Text(hud, l)));
             Assert.Equal(0.25f, Field<Slider>(hud, "_expProgressBar").value);
             Assert.True(newItemsBadge.activeSelf);
-            Assert.Equal("1", Label(hud, "_newItemLabel"));
+            Assert.Equal("1", Text(hud, "_newItemLabel"));
             Assert.True(hud.gameObject.activeSelf);
         }
 
@@ -102,7 +92,7 @@ namespace Belsavel.Tests
             StartGame(2.5f);
             Tap(CellOf(200));
             CookingView cooking = Find<CookingView>();
-            Click(Field<Button>(cooking.GetComponentsInChildren<CookingRowView>().First(r => Label(r, "_nameLabel") == "Tomato Soup"), "_button"));
+            Click(Field<Button>(cooking.GetComponentsInChildren<CookingRowView>().First(r => Text(r, "_nameLabel") == "Tomato Soup"), "_button"));
             Click(Field<Button>(cooking, "_cookButton"));
             CraftingProgressView slider = Find<CraftingProgressView>();
             Assert.Same(Field<ViewManager>(Find<HUDView>(), "_hudViewMananger").transform, slider.transform.parent);
@@ -188,8 +178,8 @@ namespace Belsavel.Tests
             StartGame(2.5f);
             Find<HUDView>().OnSettingsButtonPressed();
             SettingsView settings = Find<SettingsView>();
-            Assert.Equal("Version 1.0", Label(settings, "_versionLabel"));
-            Assert.Equal("Player id: player-0001", Label(settings, "_supportIdLabel"));
+            Assert.Equal("Version 1.0", Text(settings, "_versionLabel"));
+            Assert.Equal("Player id: player-0001", Text(settings, "_supportIdLabel"));
 
             settings.musicToggle.isOn = false;
             settings.OnMusicPressed();
@@ -205,7 +195,7 @@ namespace Belsavel.Tests
             Find<FBLoginFailureView>().GetComponent<Dialog>().Hide();
             SoomlaProfile.AvailableAccount = new UserProfile { ProfileId = "fb-1", FirstName = "Pat", LastName = "Cook" };
             settings.OnFBConnectPressed();
-            Assert.Equal(new[] { "Pat Cook", "Log out" }, new[] { Label(settings, "_fbUserName"), Label(settings, "_fbConnectButtonText") });
+            Assert.Equal(new[] { "Pat Cook", "Log out" }, new[] { Text(settings, "_fbUserName"), Text(settings, "_fbConnectButtonText") });
             PlatformGameServices.Asked.Clear();
             settings.OnOpenAchievements();
             PlatformGameServices.AvailablePlayer = "player";
@@ -217,12 +207,12 @@ namespace Belsavel.Tests
 
             Assert.False(UserInfo.Instance.MusicSoundEnabled || UserInfo.Instance.EffectsSoundEnabled || UserInfo.Instance.AllLocalNotificationEnabled);
             Assert.True(Field<GameObject>(Find<HUDView>(), "_messageCenterButton").activeSelf);
-            Assert.Equal("2", Label(Find<HUDView>(), "_messageCenterNotificationText"));
+            Assert.Equal("2", Text(Find<HUDView>(), "_messageCenterNotificationText"));
             Find<HUDView>().OnSettingsButtonPressed();
             settings = Find<SettingsView>();
             Assert.False(settings.musicToggle.isOn || settings.sfxToggle.isOn || settings.allLocalNotificationToggle.isOn);
             settings.OnFBConnectPressed();
-            Assert.Equal(new[] { AppSharedStrings.FBConnectInfoString, "Connect" }, new[] { Label(settings, "_fbUserName"), Label(settings, "_fbConnectButtonText") });
+            Assert.Equal(new[] { AppSharedStrings.FBConnectInfoString, "Connect" }, new[] { Text(settings, "_fbUserName"), Text(settings, "_fbConnectButtonText") });
             Assert.False(FacebookHelper.Instance.IsConnected);
             settings.OnClosePressed();
         }

@@ -17,10 +17,6 @@ namespace Belsavel.Tests
 {
     public class LevelTests : GameTest
     {
-        internal static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
 
         /// <summary>Starts cooking a soup at the stove.</summary>
         internal static void CookSoup()

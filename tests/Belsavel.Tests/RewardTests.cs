@@ -17,10 +17,6 @@ namespace Belsavel.Tests
     /// <summary>What the reward, order board and quest tests share: a view's fields and cooking as a player does.</summary>
     public abstract class RewardAreaTest : GameTest
     {
-        protected static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
 
         protected static void Press(Component view, string button)
         {

@@ -22,16 +22,6 @@ namespace Belsavel.Tests
             Dispose();
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
-        private static string Text(object owner, string name)
-        {
-            return Field<FontController>(owner, name).text;
-        }
-
         /// <summary>The game started and the shop opened from the HUD.</summary>
         private ShopView OpenShop()
         {

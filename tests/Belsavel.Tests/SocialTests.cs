@@ -15,11 +15,6 @@ namespace Belsavel.Tests
     {
         private static readonly UserProfile Pat = new UserProfile { ProfileId = "fb-1", FirstName = "Pat", LastName = "Cook" };
 
-        private static T Field<T>(object owner, string name)
-        {
-            return LevelTests.Field<T>(owner, name);
-        }
-
         private static bool Shown(string prefab)
         {
             return Object.FindObjectsOfType<Dialog>().Any(d => d.name == prefab + "(Clone)");

@@ -14,15 +14,6 @@ namespace Belsavel.Tests
     /// <summary>The pantry: its storage dialog, grid, tooltip, discard, upgrade and the storage-full slider.</summary>
     public class StorageTests : GameTest
     {
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
-        private static string Text(object owner, string name)
-        {
-            return Field<FontController>(owner, name).text;
-        }
 
         private static string[] Events()
         {

@@ -77,7 +77,7 @@ namespace Belsavel.Tests
             Find<CraftingProgressView>().OnSpeedUpTapped();
             Run(0.2f);
             StoreStandIn.Instance.SetPaid("gems_small");
-            Object.FindObjectsOfType<CurrencyShopItemView>().First(v => LevelTests.Field<FontController>(v, "_amountText").text == "20").OnBuyButtonPressed();
+            Object.FindObjectsOfType<CurrencyShopItemView>().First(v => Field<FontController>(v, "_amountText").text == "20").OnBuyButtonPressed();
             Run(0.2f);
 
             JalneLioEndpoint.SentTrack row = JalneLioEndpoint.Sent.Single();

@@ -16,10 +16,6 @@ namespace Belsavel.Tests
     /// <summary>The presentation queue, the dialogs of the UI framework, collection views and controller pools.</summary>
     public class UITests : GameTest
     {
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
 
         private static MessageViewController Message(string title)
         {
