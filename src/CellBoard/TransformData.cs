@@ -6,12 +6,10 @@ namespace Belsavel.CellBoard
     public class TransformData
     {
         public Vector3 position;
-        public Quaternion rotation;
 
         public TransformData(Transform transform)
         {
             position = transform.position;
-            rotation = transform.rotation;
         }
     }
 }

@@ -68,12 +68,6 @@ namespace Belsavel.Core
             Notify(wasTop ? ListenerStackActionType.Pop : ListenerStackActionType.Remove, index);
         }
 
-        /// <summary>The stack as text, bottom first (for the editor).</summary>
-        public string GetState()
-        {
-            return string.Join(", ", _items);
-        }
-
         private void Notify(ListenerStackActionType action, int index)
         {
             if (OnStackChanged != null)

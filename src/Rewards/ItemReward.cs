@@ -17,11 +17,6 @@ namespace Belsavel.Rewards
             _applyItemReward = applyItemReward;
         }
 
-        public int ItemId
-        {
-            get { return _itemId; }
-        }
-
         public override void Apply()
         {
             if (_applyItemReward)

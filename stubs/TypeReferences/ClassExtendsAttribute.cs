@@ -9,9 +9,7 @@ namespace TypeReferences
     {
         public ClassExtendsAttribute(Type baseType)
         {
-            BaseType = baseType;
         }
 
-        public Type BaseType { get; private set; }
     }
 }

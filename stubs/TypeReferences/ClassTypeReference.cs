@@ -9,20 +9,6 @@ namespace TypeReferences
     {
         public string classRef;
 
-        public ClassTypeReference()
-        {
-        }
-
-        public ClassTypeReference(string assemblyQualifiedClassName)
-        {
-            classRef = assemblyQualifiedClassName;
-        }
-
-        public ClassTypeReference(Type type)
-        {
-            Type = type;
-        }
-
         /// <summary>The class referred to; null when the name is empty or names no class.</summary>
         public Type Type
         {

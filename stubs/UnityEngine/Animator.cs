@@ -9,10 +9,6 @@ namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)Activator.CreateInstance(typeof(T), true);
-        }
     }
 
     /// <summary>
@@ -45,19 +41,11 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         private readonly string _name;
-        private readonly float _time;
 
         internal AnimatorStateInfo(string name, float time)
         {
             _name = name;
-            _time = time;
         }
-
-        public int shortNameHash { get { return Animator.StringToHash(_name ?? ""); } }
-        public int fullPathHash { get { return Animator.StringToHash("Base Layer." + _name); } }
-        public int nameHash { get { return fullPathHash; } }
-        public float length { get { return 1f; } }
-        public float normalizedTime { get { return _time; } }
 
         public bool IsName(string name)
         {
@@ -195,18 +183,12 @@ namespace UnityEngine
             return (StateMachineBehaviour)Activator.CreateInstance(Resources.FindType(typeName), true);
         }
 
-        public T GetBehaviour<T>() where T : StateMachineBehaviour
-        {
-            return GetBehaviours<T>().FirstOrDefault();
-        }
-
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour
         {
             return _stateBehaviours.Values.Concat(_machineBehaviours.Values).SelectMany(l => l).OfType<T>().ToArray();
         }
 
         public void SetTrigger(string name) { _triggers.Add(name); }
-        public void ResetTrigger(string name) { _triggers.Remove(name); }
         public void SetBool(string name, bool value) { _bools[name] = value; }
         public bool GetBool(string name) { bool v; return _bools.TryGetValue(name, out v) && v; }
         public void SetInteger(string name, int value) { _numbers[name] = value; }
@@ -217,15 +199,6 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             return new AnimatorStateInfo(_state, _stateTime);
-        }
-
-        /// <summary>Moves to the named state at once, as Play does.</summary>
-        public void Play(string stateName)
-        {
-            if (_controller != null && _controller.StateBehaviours.ContainsKey(stateName))
-            {
-                Enter(stateName);
-            }
         }
 
         internal override void EngineUpdate()

@@ -16,17 +16,6 @@ namespace UnityEngine
         private const BindingFlags kFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private const int kMaxDepth = 3;
 
-        public static Transform TransformOf(Object obj)
-        {
-            GameObject go = obj as GameObject;
-            if (go != null)
-            {
-                return go.transform;
-            }
-            Component component = obj as Component;
-            return component != null ? component.transform : null;
-        }
-
         public static Object Clone(Object original, Transform parent)
         {
             if (original == null)

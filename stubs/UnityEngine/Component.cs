@@ -30,12 +30,6 @@ namespace UnityEngine
             set { _gameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return _gameObject.tag; }
-            set { _gameObject.tag = value; }
-        }
-
         public bool CompareTag(string value)
         {
             return _gameObject.CompareTag(value);
@@ -46,19 +40,9 @@ namespace UnityEngine
             return _gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return _gameObject.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return _gameObject.GetComponents<T>();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return _gameObject.GetComponents(type);
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -74,21 +58,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             return _gameObject.GetComponentInParent<T>();
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            _gameObject.SendMessage(methodName, value, options);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            _gameObject.SendMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            _gameObject.BroadcastMessage(methodName, parameter, options);
         }
     }
 
@@ -160,66 +129,12 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine((IEnumerator)Messages.Call(this, methodName));
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.Stop();
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in Coroutines.ToArray())
-            {
-                if (c.Routine == routine)
-                {
-                    c.Stop();
-                }
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in Coroutines.ToArray())
             {
                 c.Stop();
             }
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            Invokes.Add(new InvokeEntry { Method = methodName, Time = UnityEngine.Time.time + time, Repeat = -1f });
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Invokes.Add(new InvokeEntry { Method = methodName, Time = UnityEngine.Time.time + time, Repeat = repeatRate });
-        }
-
-        public void CancelInvoke()
-        {
-            Invokes.Clear();
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Invokes.RemoveAll(i => i.Method == methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Invokes.Exists(i => i.Method == methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

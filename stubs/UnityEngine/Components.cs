@@ -4,28 +4,15 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material material;
-        public Bounds bounds;
     }
 
     public class MeshRenderer : Renderer
     {
     }
 
-    public class SkinnedMeshRenderer : Renderer
-    {
-    }
-
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite;
-        public Color color = Color.white;
-    }
-
     public class Collider : Component
     {
         public bool enabled = true;
-        public Bounds bounds;
     }
 
     public class BoxCollider : Collider
@@ -51,9 +38,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
-        public int cullingMask = -1;
 
         /// <summary>The first live camera tagged MainCamera.</summary>
         public static Camera main
@@ -76,28 +60,12 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop;
-        public bool mute;
         public bool isPlaying { get; private set; }
 
         public void Play()
         {
             isPlaying = true;
         }
-
-        public void Stop()
-        {
-            isPlaying = false;
-        }
-
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
-        {
-        }
-    }
-
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
     }
 
     public class CanvasGroup : Component
@@ -107,25 +75,17 @@ namespace UnityEngine
         public bool blocksRaycasts = true;
     }
 
-    public class Canvas : Behaviour
-    {
-        public int sortingOrder;
-    }
-
     /// <summary>A blank asset: the stand-in has no art.</summary>
     public class Sprite : Object
     {
-        public Rect rect = new Rect(0f, 0f, 1f, 1f);
     }
 
     public class AudioClip : Object
     {
-        public float length;
     }
 
     public class Material : Object
     {
-        public Color color = Color.white;
     }
 
     public class Texture : Object

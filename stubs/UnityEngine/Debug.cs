@@ -27,57 +27,15 @@ namespace UnityEngine
     /// <summary>Writes to the console and raises Application.logMessageReceived.</summary>
     public static class Debug
     {
-        public static void Log(object message)
-        {
-            Write(LogType.Log, message);
-        }
-
-        public static void Log(object message, Object context)
-        {
-            Write(LogType.Log, message);
-        }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            Write(LogType.Log, string.Format(format, args));
-        }
-
-        public static void LogWarning(object message)
-        {
-            Write(LogType.Warning, message);
-        }
-
-        public static void LogWarning(object message, Object context)
-        {
-            Write(LogType.Warning, message);
-        }
 
         public static void LogError(object message)
         {
             Write(LogType.Error, message);
         }
 
-        public static void LogError(object message, Object context)
-        {
-            Write(LogType.Error, message);
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            Write(LogType.Error, string.Format(format, args));
-        }
-
         public static void LogException(Exception exception)
         {
             Write(LogType.Exception, exception);
-        }
-
-        public static void Assert(bool condition, object message = null)
-        {
-            if (!condition)
-            {
-                Write(LogType.Assert, message ?? "Assertion failed");
-            }
         }
 
         private static void Write(LogType type, object message)
@@ -112,17 +70,10 @@ namespace UnityEngine
             get { return false; }
         }
 
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
         public static string version
         {
             get { return "1.0"; }
         }
-
-        public static int targetFrameRate = 30;
 
         public static void OpenURL(string url)
         {
@@ -142,26 +93,15 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         private static readonly Dictionary<string, object> s_values = new Dictionary<string, object>();
-
-        public static bool HasKey(string key) { return s_values.ContainsKey(key); }
-        public static void DeleteKey(string key) { s_values.Remove(key); }
         public static void DeleteAll() { s_values.Clear(); }
-        public static void Save() { }
 
         public static void SetInt(string key, int value) { s_values[key] = value; }
-        public static void SetFloat(string key, float value) { s_values[key] = value; }
         public static void SetString(string key, string value) { s_values[key] = value; }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
             object value;
             return s_values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            object value;
-            return s_values.TryGetValue(key, out value) && value is float ? (float)value : defaultValue;
         }
 
         public static string GetString(string key, string defaultValue = "")

@@ -144,11 +144,6 @@ namespace UnityEngine
             return ComponentList.FirstOrDefault(c => !c._destroyed && type.IsInstanceOfType(c));
         }
 
-        public Component GetComponent(string type)
-        {
-            return ComponentList.FirstOrDefault(c => !c._destroyed && c.GetType().Name == type);
-        }
-
         public T[] GetComponents<T>()
         {
             return ComponentList.Where(c => !c._destroyed).OfType<T>().ToArray();
@@ -197,11 +192,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             SendMessage(methodName, null, options);
@@ -233,11 +223,6 @@ namespace UnityEngine
                     child.gameObject.BroadcastMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
                 }
             }
-        }
-
-        public static GameObject Find(string name)
-        {
-            return EngineLoop.SceneObjects.FirstOrDefault(go => go.activeInHierarchy && go.name == name);
         }
     }
 }

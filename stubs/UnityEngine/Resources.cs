@@ -60,10 +60,6 @@ namespace UnityEngine
             return loaded;
         }
 
-        public static void UnloadUnusedAssets()
-        {
-        }
-
         internal static void UnloadAll()
         {
             s_loaded.Clear();

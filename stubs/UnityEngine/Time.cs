@@ -6,21 +6,15 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup
         {
             get { return unscaledTime; }
-        }
-        public static float timeSinceLevelLoad
-        {
-            get { return time; }
         }
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
 
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             unscaledTime += dt;
             time += deltaTime;
@@ -29,7 +23,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = unscaledTime = deltaTime = unscaledDeltaTime = 0f;
+            time = unscaledTime = deltaTime = 0f;
             frameCount = 0;
             timeScale = 1f;
         }

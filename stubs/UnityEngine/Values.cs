@@ -21,11 +21,6 @@ namespace UnityEngine
         }
 
         public static Color white { get { return new Color(1f, 1f, 1f); } }
-        public static Color black { get { return new Color(0f, 0f, 0f); } }
-        public static Color red { get { return new Color(1f, 0f, 0f); } }
-        public static Color green { get { return new Color(0f, 1f, 0f); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
         public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
         public static bool operator !=(Color x, Color y) { return !(x == y); }
@@ -54,26 +49,6 @@ namespace UnityEngine
             get { return new Vector2(x, y); }
             set { x = value.x; y = value.y; }
         }
-
-        public Vector2 size
-        {
-            get { return new Vector2(width, height); }
-        }
-
-        public Vector2 center
-        {
-            get { return new Vector2(x + width / 2f, y + height / 2f); }
-        }
-
-        public float xMin { get { return x; } }
-        public float yMin { get { return y; } }
-        public float xMax { get { return x + width; } }
-        public float yMax { get { return y + height; } }
-
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= x && point.x < xMax && point.y >= y && point.y < yMax;
-        }
     }
 
     /// <summary>A set of layers as bits; the layer names are the ones the game uses.</summary>
@@ -87,23 +62,12 @@ namespace UnityEngine
 
         private int _mask;
 
-        public int value
-        {
-            get { return _mask; }
-            set { _mask = value; }
-        }
-
         public static implicit operator int(LayerMask mask) { return mask._mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { _mask = intVal }; }
 
         public static int NameToLayer(string layerName)
         {
             return string.IsNullOrEmpty(layerName) ? -1 : s_layers.IndexOf(layerName);
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < s_layers.Count ? s_layers[layer] : "";
         }
 
         public static int GetMask(params string[] layerNames)
@@ -119,22 +83,5 @@ namespace UnityEngine
             }
             return mask;
         }
-    }
-
-    [Serializable]
-    public struct Bounds
-    {
-        public Vector3 center;
-        public Vector3 size;
-
-        public Bounds(Vector3 center, Vector3 size)
-        {
-            this.center = center;
-            this.size = size;
-        }
-
-        public Vector3 extents { get { return size * 0.5f; } }
-        public Vector3 min { get { return center - extents; } }
-        public Vector3 max { get { return center + extents; } }
     }
 }

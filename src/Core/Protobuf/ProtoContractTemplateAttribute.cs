@@ -15,9 +15,7 @@ namespace Belsavel.Core.Protobuf
 
         public ProtoContractTemplateAttribute(bool includeInTemplate)
         {
-            IncludeInTemplate = includeInTemplate;
         }
 
-        public bool IncludeInTemplate { get; private set; }
     }
 }

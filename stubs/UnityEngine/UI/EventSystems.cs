@@ -4,24 +4,12 @@ namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour
     {
-        public virtual bool IsActive()
-        {
-            return isActiveAndEnabled;
-        }
     }
 
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem)
         {
-        }
-
-        public GameObject selectedObject { get; set; }
-        public bool used { get; private set; }
-
-        public void Use()
-        {
-            used = true;
         }
     }
 
@@ -30,11 +18,6 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
-
-        public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public GameObject pointerPress { get; set; }
-        public int clickCount { get; set; }
     }
 
     /// <summary>Keeps the selected UI object; selecting calls the old one's OnDeselect and the new one's OnSelect.</summary>
@@ -54,11 +37,6 @@ namespace UnityEngine.EventSystems
                 return s_current;
             }
             set { s_current = value; }
-        }
-
-        public GameObject currentSelectedGameObject
-        {
-            get { return _selected; }
         }
 
         public void SetSelectedGameObject(GameObject selected)
@@ -90,34 +68,10 @@ namespace UnityEngine.EventSystems
     {
     }
 
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
-    }
-
-    public interface IPointerDownHandler : IEventSystemHandler
-    {
-        void OnPointerDown(PointerEventData eventData);
-    }
-
-    public interface IPointerUpHandler : IEventSystemHandler
-    {
-        void OnPointerUp(PointerEventData eventData);
-    }
 
     public interface IBeginDragHandler : IEventSystemHandler
     {
         void OnBeginDrag(PointerEventData eventData);
-    }
-
-    public interface IDragHandler : IEventSystemHandler
-    {
-        void OnDrag(PointerEventData eventData);
-    }
-
-    public interface IEndDragHandler : IEventSystemHandler
-    {
-        void OnEndDrag(PointerEventData eventData);
     }
 
     public interface ISelectHandler : IEventSystemHandler

@@ -9,7 +9,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
     }
 
     public abstract class MaskableGraphic : Graphic
@@ -19,23 +18,6 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
-        public bool preserveAspect;
-
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
-        public Type type;
-    }
-
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture;
     }
 
     public class Text : MaskableGraphic
@@ -47,9 +29,7 @@ namespace UnityEngine.UI
     [Serializable]
     public struct SpriteState
     {
-        public Sprite highlightedSprite;
         public Sprite pressedSprite;
-        public Sprite disabledSprite;
     }
 
     public class Selectable : UIBehaviour
@@ -57,15 +37,10 @@ namespace UnityEngine.UI
         public bool interactable = true;
         public Graphic targetGraphic;
         public SpriteState spriteState;
-        public Image image
-        {
-            get { return targetGraphic as Image; }
-            set { targetGraphic = value; }
-        }
     }
 
     /// <summary>A host tap on the button is onClick.Invoke(), or OnPointerClick, which checks interactable.</summary>
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent
         {
@@ -79,16 +54,9 @@ namespace UnityEngine.UI
             set { _onClick = value; }
         }
 
-        public void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsActive() && interactable)
-            {
-                _onClick.Invoke();
-            }
-        }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : Selectable
     {
         public class ToggleEvent : UnityEvent<bool>
         {
@@ -97,7 +65,6 @@ namespace UnityEngine.UI
         [SerializeField]
         private bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public ToggleGroup group;
 
         public bool isOn
         {
@@ -113,18 +80,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsActive() && interactable)
-            {
-                isOn = !isOn;
-            }
-        }
-    }
-
-    public class ToggleGroup : UIBehaviour
-    {
-        public bool allowSwitchOff;
     }
 
     public class Slider : Selectable
@@ -154,29 +109,13 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(clamped);
             }
         }
-
-        public float normalizedValue
-        {
-            get { return maxValue == minValue ? 0f : (m_Value - minValue) / (maxValue - minValue); }
-        }
     }
 
     public class ScrollRect : UIBehaviour
     {
-        public RectTransform content;
-        public bool horizontal = true;
-        public bool vertical = true;
         public Vector2 normalizedPosition;
         public float horizontalNormalizedPosition;
         public float verticalNormalizedPosition;
-
-        public void StopMovement()
-        {
-        }
-    }
-
-    public class Mask : UIBehaviour
-    {
     }
 
     public abstract class LayoutGroup : UIBehaviour
@@ -186,35 +125,5 @@ namespace UnityEngine.UI
     public class GridLayoutGroup : LayoutGroup
     {
         public Vector2 cellSize = new Vector2(100f, 100f);
-        public Vector2 spacing;
-        public int constraintCount;
-    }
-
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
-    {
-        public float spacing;
-    }
-
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-    }
-
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-    }
-
-    public class LayoutElement : UIBehaviour
-    {
-        public float minWidth = -1f;
-        public float minHeight = -1f;
-        public float preferredWidth = -1f;
-        public float preferredHeight = -1f;
-        public float flexibleWidth = -1f;
-        public float flexibleHeight = -1f;
-        public bool ignoreLayout;
-    }
-
-    public class ContentSizeFitter : UIBehaviour
-    {
     }
 }
