@@ -237,7 +237,7 @@ namespace UnityEngine
 
         private bool IsReady(RuntimeAnimatorController.Transition t)
         {
-            bool fromHere = t.From == _state || (t.From == "Any" && t.To != _state);
+            bool fromHere = t.From == _state || t.From == "Any";
             return fromHere && _stateTime >= t.ExitTime && t.When.All(Holds);
         }
 

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// What the engine does between frames: it keeps the scene's objects, runs their messages in
-    /// the engine's order (Awake, OnEnable, Start, Update, coroutines, LateUpdate, OnDisable,
+    /// the engine's order (Awake, OnEnable, Start, Update, coroutines, animators, LateUpdate, OnDisable,
     /// OnDestroy) and advances Time. The host calls RunFrame or Run.
     /// </summary>
     public static class EngineLoop
@@ -56,10 +56,6 @@ namespace UnityEngine
                 {
                     Messages.Call(b, "Update");
                 }
-                else if (!(b is MonoBehaviour) && IsLive(b))
-                {
-                    Guard(b.EngineUpdate);
-                }
             }
             foreach (Behaviour b in behaviours)
             {
@@ -74,6 +70,13 @@ namespace UnityEngine
                             c.Resume();
                         }
                     }
+                }
+            }
+            foreach (Behaviour b in behaviours)
+            {
+                if (!(b is MonoBehaviour) && IsLive(b))
+                {
+                    Guard(b.EngineUpdate);
                 }
             }
             foreach (Behaviour b in behaviours)
@@ -126,14 +129,17 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Empties the scene (OnDisable and OnDestroy run), clears PlayerPrefs, time, the random
-        /// numbers and the loaded resources: a fresh start for the next run.
+        /// Empties the scene (OnDisable and OnDestroy run, and what they create goes too), clears
+        /// PlayerPrefs, time, the random numbers and the loaded resources: a fresh start for the next run.
         /// </summary>
         public static void Reset()
         {
-            foreach (GameObject go in RootObjects)
+            for (GameObject[] roots = RootObjects; roots.Length > 0; roots = RootObjects)
             {
-                DestroyNow(go);
+                foreach (GameObject go in roots)
+                {
+                    DestroyNow(go);
+                }
             }
             s_objects.Clear();
             s_pendingDestroy.Clear();

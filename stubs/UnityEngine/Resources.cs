@@ -10,8 +10,9 @@ namespace UnityEngine
 {
     /// <summary>
     /// Loads what the game asks for by name. Text assets are files under Root (any extension but
-    /// .controller); a prefab is a line of Root/prefabs.json naming the components on it ("Type" or
-    /// "UnityEngine.Animator:ControllerName"; a line named after a component type gives the
+    /// .controller); a prefab is a line of Root/prefabs.json naming the components on it ("Type",
+    /// "UnityEngine.Animator:ControllerName", "Type:field" with the field set to the prefab's own
+    /// component of its type, or "Type:field=Resource" with the field set to that resource; a line named after a component type gives the
     /// components beside it on a blank child made for a field of that type, a line named "Type._field" the
     /// components on the child made for that GameObject field; "_field*N" fills a list or array
     /// field with N blank children); a controller is Root/&lt;path&gt;.controller. Sprites,
@@ -172,6 +173,12 @@ namespace UnityEngine
                     if (animator != null && parts.Length > 1)
                     {
                         animator.runtimeAnimatorController = Load<RuntimeAnimatorController>(parts[1]);
+                    }
+                    else if (parts.Length > 1)
+                    {
+                        string[] assigned = parts[1].Split('=');
+                        System.Reflection.FieldInfo field = component.GetType().GetField(assigned[0], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                        field.SetValue(component, assigned.Length > 1 ? Load(assigned[1], field.FieldType) : prefab.GetComponent(field.FieldType));
                     }
                 }
                 foreach (string spec in components.Where(s => s.Contains('*')))

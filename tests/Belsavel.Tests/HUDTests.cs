@@ -89,7 +89,19 @@ namespace Belsavel.Tests
         [Fact]
         public void HudHidesWhileADialogHoldsItAndClosesItsSlidersThen()
         {
+            TutorialTests.PlayerWithSoupOnACounter("\"TUTORIAL:1\"");
             StartGame(2.5f);
+            Transform hud = Find<HUDView>().transform;
+            int place = hud.GetSiblingIndex();
+            Find<HUDView>().OnSettingsButtonPressed();
+            Run(0.1f);
+            Assert.True(HudIn("Hidden"));
+            Assert.Equal(hud.parent.childCount - 1, hud.GetSiblingIndex());
+            Assert.NotEqual(place, hud.GetSiblingIndex());
+            Find<SettingsView>().OnClosePressed();
+            Run(0.1f);
+            Assert.True(HudIn("Idle"));
+            Assert.Equal(place, hud.GetSiblingIndex());
             Tap(CellOf(200));
             CookingView cooking = Find<CookingView>();
             Click(Field<Button>(cooking.GetComponentsInChildren<CookingRowView>().First(r => Text(r, "_nameLabel") == "Tomato Soup"), "_button"));

@@ -16,7 +16,7 @@ namespace Belsavel.Tests
     public class TutorialTests : GameTest
     {
         /// <summary>The player file with 3 soups on the first counter and the given tutorial steps done.</summary>
-        private static void PlayerWithSoupOnACounter(string doneSteps)
+        internal static void PlayerWithSoupOnACounter(string doneSteps)
         {
             string file = Path.Combine(Path.GetTempPath(), "belsavel-" + Path.GetRandomFileName() + ".json");
             string player = File.ReadAllText(GameServerStandIn.Instance.PlayerFile)
@@ -39,6 +39,7 @@ namespace Belsavel.Tests
             StartGame(0.5f);
             Assert.True(TutorialManager.Instance.IsUserInTutorial());
             Assert.Equal(HUDStack.State.Hidden, HUDStack.Instance.CurrentState);
+            Assert.True(Find<HUDView>().GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Hidden"));
             Assert.True(FastSimulationManager.disabled);
             Assert.Equal(3, SoupCounter().TotalOrderQuantity);
             int cash = UserInfo.Instance.Cash;

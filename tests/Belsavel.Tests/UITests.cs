@@ -84,6 +84,8 @@ namespace Belsavel.Tests
             StartGame(2.5f);
             HelpViewController.Present(new HelpViewController(), ViewPresentation.Immediate);
             HelpView help = Find<HelpView>();
+            Run(0.1f);
+            Assert.StartsWith("Cook recipes at your appliances", Text(help, "_bodyText"));
 
             help.OpenTermsURL();
             help.OpenPrivacyURL();
