@@ -107,7 +107,7 @@ namespace Belsavel.CellBoard
         /// <summary>Valid on a square no other cell stands on (a wall decoration may share a wall's).</summary>
         public bool IsItemPlacementValid()
         {
-            bool isDecoration = GetComponent<IWallDecoration>() != null;
+            bool isDecoration = AppItemMessage.LoadById(ItemId).IsWallDeco;
             foreach (Cell other in CellRegistry.Instance.Cells)
             {
                 if (other != Cell && other.CellInfo.BaseCell.x == SquareX && other.CellInfo.BaseCell.z == SquareZ

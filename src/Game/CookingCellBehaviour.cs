@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using Belsavel.CellBoard;
 using Belsavel.Core;
+using Belsavel.Core.ChangeEvents;
 using Belsavel.Crafting;
 using Belsavel.Currency;
+using Belsavel.Game.ChangeEvents;
 using Belsavel.Game.Crafting;
 using Belsavel.Items;
 using Belsavel.UI;
@@ -338,6 +340,7 @@ namespace Belsavel.Game
                 return false;
             }
 
+            ChangeEventController.Instance.AddChangeEvent(new StartCookingCraftChangeEventMessage(craftId, Cell.CellId));
             _animator.SetInteger("SecondaryItemId", CellMessage.BaseCell.secondaryItemId);
             MostRecentCraftId = craftId;
             return true;

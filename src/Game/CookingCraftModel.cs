@@ -86,7 +86,6 @@ namespace Belsavel.Game
             {
                 return false;
             }
-            ChangeEventController.Instance.AddChangeEvent(new StartCookingCraftChangeEventMessage(craftId, CellId));
             CurrencyManager.Instance.SpendCurrency(craft.BaseCraft.cost, CurrencyManager.CurrencyType.CASH);
             foreach (CraftPartMessage part in craft.BaseCraft.parts)
             {

@@ -77,6 +77,7 @@ namespace Belsavel.Game
 
             bool showMastery = selected && controller.IsMasteryRecipe();
             _masteryContainer.SetActive(showMastery);
+            _masteryInfoButton.gameObject.SetActive(showMastery);
             if (showMastery)
             {
                 _masteryProgressBar.value = controller.IsMaxMasteryLevel() ? 1f : controller.GetMasteryProgress();

@@ -21,11 +21,11 @@ namespace Belsavel.Game
 		/// <summary>
 		/// Progress within the current level, from 0 to 1. Schedule[i] is the total experience at
 		/// which level i+1 ends. Example: schedule {100, 250}, level 2, 175 exp gives (175-100)/150
-		/// = 0.5. Above MaxLevel it returns 1.
+		/// = 0.5. At MaxLevel or above it returns 1.
 		/// </summary>
 		public float GetExperiencePercentage(int level, int experience)
 		{
-			if (level > MaxLevel)
+			if (level >= MaxLevel)
 			{
 				return 1f;
 			}

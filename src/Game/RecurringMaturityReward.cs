@@ -39,9 +39,9 @@ public class RecurringMaturityReward : Belsavel.Rewards.IReward {
 		return _rewardPercent.RoundedValue;
 	}
 
-	public string InteractiveSoundName { get; set; }
+	public string InteractiveSoundName { get { return "TODO"; } set { } }
 
-	public string DisplaySpriteNameLarge { get; set; }
+	public string DisplaySpriteNameLarge { get { return "TODO"; } set { } }
 
 	public int RewardPositionCategory() {
 		return 0;

@@ -1,4 +1,5 @@
 using Belsavel.CellBoard;
+using Belsavel.Game;
 using UnityEngine;
 
 namespace Belsavel.InputHandling
@@ -14,7 +15,7 @@ namespace Belsavel.InputHandling
 
         private bool IsWallDecoration
         {
-            get { return GetComponent<IWallDecoration>() != null; }
+            get { return AppItemMessage.LoadById(GetComponent<Cell>().ItemId).IsWallDeco; }
         }
 
         public void BeginDrag()

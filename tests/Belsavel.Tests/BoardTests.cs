@@ -13,7 +13,7 @@ using Xunit;
 namespace Belsavel.Tests
 {
     /// <summary>The board built at login, the contextual slider, lifting and moving items, and the edit modes.</summary>
-    public class BoardTests : GameTest, System.IDisposable
+    public class BoardTests : PlayerStateTest, System.IDisposable
     {
         /// <summary>Leaves the edit mode a test ended in, so its handlers' listeners do not outlive it.</summary>
         void System.IDisposable.Dispose()
@@ -155,13 +155,16 @@ namespace Belsavel.Tests
         [Fact]
         public void J103_DraggingAWallDecorationHidesTheEditMenu()
         {
+            string door = "{\"baseCell\": {\"cellId\": 12, \"itemId\": 700";
+            string onTheWall = "\"craftId\": 0, \"secondaryItemId\": 0, \"startTime\": 0, \"isConstructable\": false, \"x\": 5, \"z\": 0, \"rotation\": 0}, \"quantity\": 0, \"needsTap\": false},\n    ";
+            UsePlayer(door, "{\"baseCell\": {\"cellId\": 13, \"itemId\": 900, " + onTheWall + "{\"baseCell\": {\"cellId\": 14, \"itemId\": 710, " + onTheWall + door);
             StartGame(2.5f);
-            Cell door = CellOf(700);
-            Hold(door);
-            new ItemMoveViewController(door.GetComponent<IEditableItem>()).Present(ViewPresentation.Immediate);
+            Cell painting = CellOf(710);
+            Hold(painting);
+            new ItemMoveViewController(painting.GetComponent<IEditableItem>()).Present(ViewPresentation.Immediate);
             Run(0.1f);
             CanvasGroup menu = Find<AppWallDecoItemEditMenu>().gameObject.GetOrAddComponent<CanvasGroup>();
-            DraggableObjectAlongPlane drag = door.GetComponent<DraggableObjectAlongPlane>();
+            DraggableObjectAlongPlane drag = painting.GetComponent<DraggableObjectAlongPlane>();
 
             drag.BeginDrag();
             Assert.Equal(0f, menu.alpha);
@@ -169,7 +172,9 @@ namespace Belsavel.Tests
             drag.DragTo(new Vector3(4f, 0f, 0f));
             drag.EndDrag();
             Assert.Equal(1f, menu.alpha);
-            Assert.Equal(4f, door.transform.position.x);
+            Assert.Equal(4f, painting.transform.position.x);
+            drag.DragTo(new Vector3(5f, 0f, 0f));
+            Assert.True(painting.GetComponent<EditableCellItem>().IsItemPlacementValid());
             Assert.Empty(Errors);
         }
     }

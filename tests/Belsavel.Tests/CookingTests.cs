@@ -15,7 +15,7 @@ using Xunit;
 namespace Belsavel.Tests
 {
     /// <summary>Cooking at the stove and espresso machine, the counters and recipe mastery.</summary>
-    public class CookingTests : GameTest
+    public class CookingTests : PlayerStateTest
     {
         private const int kStove = 200;
         private const int kEspressoMachine = 201;
@@ -136,7 +136,7 @@ namespace Belsavel.Tests
             Assert.Null(Find<CookingView>());
             Assert.Equal(1, Record(kStove).craftId);
             Assert.Equal(2, BoardStorageManager.Instance.GetNumberInStorage(kTomato));
-            Assert.Contains("StartCookingCraftChangeEventMessage", ChangeEvents);
+            Assert.Equal(1000, Sent<Belsavel.Game.ChangeEvents.StartCookingCraftChangeEventMessage>().cellChangeEventMessage.secondaryItemId);
             Animator animator = CellOf(kStove).GetComponent<Animator>();
             Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Crafting"));
             Assert.NotNull(CellOf(kStove).GetComponentInChildren<ApplianceNPCWaypoint>());
@@ -391,6 +391,10 @@ namespace Belsavel.Tests
         public void MasteryInfoListsTheRecipeRewards()
         {
             StartGame(2.5f);
+            CookingView cocoa = OpenAndSelect(kEspressoMachine, "Hot Cocoa");
+            Assert.True(Shows(cocoa, "_buyIngredientsButton"));
+            Assert.False(Shows(cocoa, "_masteryInfoButton"));
+            Press(cocoa, "_closeButton");
 
             Press(OpenAndSelect(kStove, "Tomato Soup"), "_masteryInfoButton");
 

@@ -20,7 +20,6 @@ namespace Belsavel.Tests
 
             Assert.Equal(2, schedule.GetLevelForExperience(20));
             Assert.Equal(0.5f, schedule.GetExperiencePercentage(2, 40));
-            Assert.Equal(0.5f, schedule.GetExperiencePercentage(6, 375));
             Assert.Equal(1f, schedule.GetExperiencePercentage(7, 500));
         }
 

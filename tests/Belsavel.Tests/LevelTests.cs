@@ -95,6 +95,7 @@ namespace Belsavel.Tests
             UserInfo.Instance.Experience = 449;
             CookAndCollectSoup();
             Assert.Equal(6, UserInfo.Instance.Level);
+            Assert.Equal(1f, Field<HUDViewController>(Find<HUDView>(), "_controller").ExperienceProgress);
             Assert.Null(Find<LevelUpView>());
         }
 
