@@ -164,14 +164,14 @@ namespace Belsavel.CellBoard
             return null;
         }
 
-        /// <summary>The first cell whose item is of the category; a subcategory of 0 takes any.</summary>
+        /// <summary>The first cell whose item is of the category and subcategory.</summary>
         public static Cell GetCellWithCategory(int category, int subCategory)
         {
             foreach (Cell cell in CellRegistry.Instance.Cells)
             {
                 ICellBoardItemMessage info = cell.item.ItemInfo;
                 if (info != null && info.CellBoardItem.category == category
-                    && (subCategory == 0 || info.CellBoardItem.subCategory == subCategory))
+                    && info.CellBoardItem.subCategory == subCategory)
                 {
                     return cell;
                 }

@@ -181,7 +181,7 @@ namespace Belsavel.Tests
         {
             StartGame(2.5f);
             Tap(CellOf(201));
-            Assert.Equal(new[] { "Hot Cocoa", "Espresso" }, Rows().Select(RowName));
+            Assert.Equal(new[] { "Hot Cocoa", "Espresso", "Roasted Beans" }, Rows().Select(RowName));
             Find<CookingView>().GetComponent<ReusableView>().Hide();
             Run(0.5f);
 
@@ -193,10 +193,10 @@ namespace Belsavel.Tests
             Assert.False(Craft(11).IsExpired());
             Run(1f);
             Assert.True(Craft(11).IsExpired());
-            Assert.Equal(new[] { 10 }, ApplianceCraftList.Instance.GetCraftListForApplianceType(ApplianceType.Expresso).Select(c => c.BaseCraft.craftId));
+            Assert.Equal(new[] { 10, 12 }, ApplianceCraftList.Instance.GetCraftListForApplianceType(ApplianceType.Expresso).Select(c => c.BaseCraft.craftId));
 
             Tap(CellOf(201));
-            Assert.Equal(new[] { "Espresso" }, Rows().Select(RowName));
+            Assert.Equal(new[] { "Espresso", "Roasted Beans" }, Rows().Select(RowName));
         }
 
         [Fact]

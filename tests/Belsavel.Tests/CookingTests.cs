@@ -376,8 +376,7 @@ namespace Belsavel.Tests
         {
             StartGame(2.5f);
             BoardStorageManager.Instance.StoreBoardItem(kTomato, 12, true);
-            CookingCellBehaviour machine = CellOf(kEspressoMachine).GetComponent<CookingCellBehaviour>();
-            Assert.True(machine.StartCraft(12));
+            Press(OpenAndSelect(kEspressoMachine, "Roasted Beans"), "_cookButton");
             Run(2.5f);
 
             Tap(CellOf(kEspressoMachine));

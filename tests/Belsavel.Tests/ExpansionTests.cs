@@ -38,8 +38,8 @@ namespace Belsavel.Tests
             Assert.Equal(UserExpansionMessage.UserExpansionState.NeedClick, Record(6).ExpansionState);
             Assert.False(Record(6).IsMature);
             Assert.NotNull(Sent<AddExpansionChangeEventMessage>());
-            Assert.True(QuestManager.Instance.LoadQuestById(10).IsComplete);
-            Assert.Equal(new[] { 450, 0, 20 }, new[] { UserInfo.Instance.Cash, Stored(1200), UserInfo.Instance.FavorAmount });
+            Assert.True(QuestManager.Instance.LoadQuestById(6).IsComplete);
+            Assert.Equal(new[] { 460, 0, 20 }, new[] { UserInfo.Instance.Cash, Stored(1200), UserInfo.Instance.FavorAmount });
             Assert.NotNull(Sign(6));
             Assert.Empty(Errors);
         }

@@ -8,6 +8,7 @@ using Belsavel.Core.GameContext;
 using Belsavel.Game;
 using Belsavel.Game.ChangeEvents;
 using Belsavel.Grocer;
+using Belsavel.Quests;
 using Belsavel.UI;
 using GameServer;
 using Newtonsoft.Json.Linq;
@@ -272,7 +273,8 @@ namespace Belsavel.Tests
             int cash = UserInfo.Instance.Cash;
             grocer.OnItemTapped(1);
             Run(0.1f);
-            Assert.Equal(new[] { cash - 25, 9, 9, 7 }, new[] { UserInfo.Instance.Cash, UserInfo.Instance.FavorAmount, UserInfo.Instance.Food, Stored(1101) });
+            Assert.True(QuestManager.Instance.LoadQuestById(2).IsComplete);
+            Assert.Equal(new[] { cash - 25 + 20, 9, 9, 7 }, new[] { UserInfo.Instance.Cash, UserInfo.Instance.FavorAmount, UserInfo.Instance.Food, Stored(1101) });
             Assert.NotNull(Sent<UnlockIngredientChangeEventMessage>());
             Assert.Equal(1101, UserGrocerItemDictionary.Instance[610, 1101].ItemId);
             Assert.Empty(Errors);

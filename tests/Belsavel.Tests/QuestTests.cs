@@ -102,17 +102,20 @@ namespace Belsavel.Tests
             Assert.Equal(new Vector2(stove.x, stove.z), new Vector2(arrow.x, arrow.z));
 
             ShowMe(2, 0);
-            Assert.True(Find<ShopView>());
-            Find<ShopView>().GetComponent<ReusableView>().Hide();
-            ShowMe(3, 0);
             Assert.True(Find<GrocerView>());
             Find<GrocerView>().GetComponent<ReusableView>().Hide();
             ShowMe(5, 0);
             Assert.True(Find<StorageView>());
             Find<StorageView>().GetComponent<ReusableView>().Hide();
+            ShowMe(5, 1);
+            Assert.True(Find<ShopView>());
+            Find<ShopView>().GetComponent<ReusableView>().Hide();
             ShowMe(6, 0);
             GameObject sign = BoardExpansionFeature.GetAnyActiveExpansionSign();
             Assert.True(sign && SelectionManager.Instance.IsSelected(sign));
+            ShowMe(6, 1);
+            Vector3 orderBoard = CellOf(650).Anchor.position;
+            Assert.Contains(FindAll<HighlightArrow>(), a => a.transform.position.x == orderBoard.x && a.transform.position.z == orderBoard.z);
             Assert.Empty(Errors);
         }
 
@@ -135,7 +138,8 @@ namespace Belsavel.Tests
             Assert.True(Field<GameObject>(log, "_chainQuestHeaderContainer").activeSelf);
             Assert.Equal(1f, Field<UnityEngine.UI.Slider>(log, "_chainQuestProgressBar").value);
             Press(Find<QuestTaskItemView>(), "_showMeButton");
-            Assert.True(Find<HighlightArrow>());
+            Vector3 arrow = Find<HighlightArrow>().transform.position, machine = CellOf(201).Anchor.position;
+            Assert.Equal(new Vector2(machine.x, machine.z), new Vector2(arrow.x, arrow.z));
 
             int xp = UserInfo.Instance.Experience;
             Tap(CellOf(201));

@@ -103,6 +103,8 @@ namespace Belsavel.Tests
             TapTab(0);
             Assert.Equal("3", Text(Item("Painting"), "_priceLabel"));
             Assert.Equal("Level 2", Text(Item("Potted Plant"), "_lockedLevelLabel"));
+            TapTab(3);
+            Assert.Equal(new[] { "Painting", "Potted Plant", "Dairy Shop", "Pantry" }, Items().Select(c => Text(c, "_shopItemName")));
             Assert.Empty(Errors);
         }
 
@@ -231,6 +233,14 @@ namespace Belsavel.Tests
             Run(0.1f);
             Assert.Equal("Counter", Text(Items()[2], "_shopItemName"));
             Assert.NotNull(Find<Belsavel.Actions.HighlightArrow>());
+            Find<ShopView>().OnClosePressed();
+            Run(0.1f);
+
+            // Category 60 with subcategory 0 is the Potted Plant, in the market, not the Pantry (60/1) on the board.
+            Assert.True(new AppHighLightItemCategorySubcategoryQuestAction().Perform(new[] { "highLightItemCategorySubcategory", "60" }));
+            Run(0.1f);
+            Assert.True(Find<ShopView>().gameObject.activeInHierarchy);
+            Assert.Equal("Potted Plant", Text(Items()[1], "_shopItemName"));
             Assert.Empty(Errors);
         }
     }
