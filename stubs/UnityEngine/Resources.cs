@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
@@ -177,7 +178,7 @@ namespace UnityEngine
                     else if (parts.Length > 1)
                     {
                         string[] assigned = parts[1].Split('=');
-                        System.Reflection.FieldInfo field = component.GetType().GetField(assigned[0], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                        FieldInfo field = component.GetType().GetField(assigned[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                         field.SetValue(component, assigned.Length > 1 ? Load(assigned[1], field.FieldType) : prefab.GetComponent(field.FieldType));
                     }
                 }
@@ -213,7 +214,7 @@ namespace UnityEngine
             {
                 return found;
             }
-            foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
                 found = assembly.GetType(typeName);
                 if (found != null)
