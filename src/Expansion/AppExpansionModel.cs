@@ -97,7 +97,8 @@ namespace Belsavel.Expansion
 
         void HandleQuestComplete(IQuest quest)
         {
-            if (quest.GetData().rewardUnlockExpansionId == ExpansionId)
+            // A model whose expansion the player has not started has nothing to commit yet.
+            if (quest.GetData().rewardUnlockExpansionId == ExpansionId && _userExpansion != null)
             {
                 CommitUserExpansion();
             }

@@ -24,13 +24,12 @@ namespace Belsavel.Game
             {
                 List<ICurrencyShopItem> favorPackages = MakeFavorPackageList(productList);
 
-                // The callback runs only if the store list request succeeds; on failure it is
-                // never invoked.
+                // On a store failure the callback gets an empty list instead.
                 GetUpsellPurchaseablesForPredicate(favorPackages.ToArray(), CreateStandardUpsellPredicate(amount, CurrencyManager.CurrencyType.FAVORPOINTS), callback);
             },
             delegate ()
             {
-                // Do nothing
+                callback(new List<ICurrencyShopItem>());
             },
             false);
         }
@@ -53,7 +52,10 @@ namespace Belsavel.Game
                         }
                     }
                     inItems = new List<ICurrencyShopItem>();
-                    inItems.Add(maxItem);
+                    if (maxItem != null)
+                    {
+                        inItems.Add(maxItem);
+                    }
                 }
 
                 callback.Invoke(inItems);

@@ -134,13 +134,13 @@ public class AppItemMessage : ProtobufMessage, ICurrencyPurchasable, ICellBoardI
     {
         get
         {
-            return !IsRecipe &&
+            return !(CellBoardItem == null) &&
+                    !IsRecipe &&
                     !IsIngredient &&
                     !IsGrocerItem &&
                     !IsCustomer &&
                     !IsConstructablePart &&    
-                    (!IsLoot || this.IsVisibleInStore()) &&
-                    !(CellBoardItem == null);
+                    (!IsLoot || this.IsVisibleInStore());
         }
     }
 

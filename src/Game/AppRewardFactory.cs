@@ -57,8 +57,8 @@ namespace Belsavel.Game
         public List<IReward> MakeRewardsWithDescriptor(IRewardDescriptor descriptor)
         {
             var list = RewardFactoryManager.GetDefaultFactory().MakeRewardsWithDescriptor(descriptor);
-            // Puts experience before cash. Other pairs compare equal, so their relative order is
-            // not fixed, because List.Sort is not stable.
+            // Puts experience first, so before cash. Other pairs compare equal, so their relative
+            // order is not fixed, because List.Sort is not stable.
             list.Sort(CompareRewards);
             for (int i = 0; i < list.Count; ++i)
             {
@@ -76,15 +76,15 @@ namespace Belsavel.Game
         }
 
         /// <summary>
-        /// Returns -1 only for experience before cash and 1 for the reverse. All else is 0.
+        /// Returns -1 for experience before any other reward and 1 for the reverse. All else is 0.
         /// </summary>
         public static int CompareRewards(IReward x, IReward y)
         {
-            if(x is ExperienceReward && y is CashReward)
+            if(x is ExperienceReward && !(y is ExperienceReward))
             {
                 return -1;
             }
-            else if(x is CashReward && y is ExperienceReward)
+            else if(!(x is ExperienceReward) && y is ExperienceReward)
             {
                 return 1;
             }

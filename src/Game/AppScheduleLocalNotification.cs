@@ -32,8 +32,7 @@ namespace Belsavel.Game
             this._priority = priority;
             this._category = category;
             this._msg = AppStrings.Instance.StringForKey(stringKey, args);
-            // Categories not listed leave _summaryText at its earlier value, which is null on a
-            // new instance or the previous category's summary after a reload.
+            // Categories not listed have no summary.
             switch (this._category)
             {
                 case (int)ProtobufInitializedData.NotificationCategory.NOTIFICATION_COOKING_COMPLETED:
@@ -54,6 +53,10 @@ namespace Belsavel.Game
 
                 case (int)ProtobufInitializedData.NotificationCategory.NOTIFICATION_SPECIALCUST_WAITING:
                     this._summaryText = AppStrings.Instance.StringForKey("LN:SPECIAL_CUSTOMERS:SUMMARY");
+                    break;
+
+                default:
+                    this._summaryText = null;
                     break;
 
             }

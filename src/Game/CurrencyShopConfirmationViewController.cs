@@ -21,8 +21,7 @@ namespace Belsavel.Game
         }
 
         /// <summary>
-        /// With this constructor the callback stays null, so dismissing the dialog throws at the
-        /// callback call.
+        /// With this constructor the callback stays null, and dismissing the dialog calls nothing.
         /// </summary>
         public CurrencyShopConfirmationViewController()
         {
@@ -55,7 +54,10 @@ namespace Belsavel.Game
             ViewPresentationManager.Instance.Remove(this.ShowView);
             // The callback runs before unsubscribing, so it fires while this controller is still
             // subscribed to the dialog.
-            _viewDismissedCallback();
+            if (_viewDismissedCallback != null)
+            {
+                _viewDismissedCallback();
+            }
             view.GetComponent<Dialog>().UnsubscribeToViewEvents(this);
         }
     }

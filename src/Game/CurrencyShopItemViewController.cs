@@ -21,6 +21,7 @@ namespace Belsavel.Game
 		private ICurrencyShopDelegate _currencyShopDelegate;
 		private ICurrencyShopItemDataSource _currencyShopItemDataSource;
 		private CurrencyShopItemView _view;
+		private bool _dismissed;
 
 		public CurrencyShopItemViewController(GameObject parentObject, ICurrencyShopDelegate currencyShopDelegate, ICurrencyShopItemDataSource currencyShopItemDataSource, ICurrencyShopItem item, string cellName, bool isFavor, int index)
 		{
@@ -40,6 +41,12 @@ namespace Belsavel.Game
 			_item = (_item != null) ? _item : new DefaultItem();
 			PrefabLoader.InstantiateOnObject(_parentObject, _cellName, (GameObject obj) =>
 			{
+				// A cell dismissed before its prefab arrived is not shown.
+				if (_dismissed)
+				{
+					UnityEngine.Object.Destroy(obj);
+					return;
+				}
 				_view = obj.GetComponent<CurrencyShopItemView>();
 				// Configuring happens inside the load callback because _view is not assigned until
 				// the prefab exists.
@@ -58,11 +65,13 @@ namespace Belsavel.Game
 		}
 
 		/// <summary>
-		/// Dismiss is safe to call twice or before the view has loaded. After the view is
-		/// destroyed, _view is cleared so that later pending or complete calls become no-ops.
+		/// Dismiss is safe to call twice or before the view has loaded; a view that loads after it
+		/// is destroyed at once. After the view is destroyed, _view is cleared so that later
+		/// pending or complete calls become no-ops.
 		/// </summary>
 		public void Dismiss()
 		{
+			_dismissed = true;
 			if (_view != null)
 			{
 				UnityEngine.Object.Destroy(_view.gameObject);

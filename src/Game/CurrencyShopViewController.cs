@@ -18,6 +18,8 @@ namespace Belsavel.Game
 
 		private int _lastPurchaseAttemptedIndex;
 
+		private Vector3 _lastPurchaseItemViewPosition;
+
 		private List<GameObject> _itemViews;
 
 		private List<ICurrencyShopItem> _currencyShopItemList;
@@ -166,14 +168,22 @@ namespace Belsavel.Game
 		{
 			// Gem packages come from the store asynchronously. Until the callback runs, the item
 			// list and the cells keep their previous contents. A store failure switches the dialog
-			// to the error panel.
+			// to the error panel. An answer that arrives after the player went back to the coin tab
+			// is dropped.
 			StoreProductManager.Instance.RequestStoreProductList(delegate(IStoreProduct[] productList)
 			{
+				if (!ShowingGems)
+				{
+					return;
+				}
 				_currencyShopItemList = MakeFavorPackageList(productList);
 				_currencyShopItemViewControllerPool.Refresh();
 			}, delegate
 			{
-				_shopView.ShowError();
+				if (ShowingGems)
+				{
+					_shopView.ShowError();
+				}
 			}, false);
 		}
 
@@ -245,11 +255,15 @@ namespace Belsavel.Game
 
 		/// <summary>
 		/// Switching is a no-op when the tab is already showing, so repeated taps do not rebuild
-		/// the cells.
+		/// the cells. Below the gem shop's level the coin tab stays and the locked message shows.
 		/// </summary>
 		public void SwitchToGemShop(List<GameObject> itemViews)
 		{
-			if (!this.ShowingGems)
+			if (!this.ShowingGems && !CanAccessGemShop())
+			{
+				ShowGemShopLockedMessage();
+			}
+			else if (!this.ShowingGems)
 			{
 				this.ShowingGems = true;
 				_shopView.PrepareCurrencyShop();
@@ -292,8 +306,9 @@ namespace Belsavel.Game
 			ProcessingViewController.Dismiss();
 
 			// This reads the pool before HandlePurchaseComplete rebuilds the cells, so the index
-			// still refers to the tapped cell.
+			// still refers to the tapped cell; its position is kept for the animation.
 			var item = _currencyShopItemViewControllerPool[_lastPurchaseAttemptedIndex];
+			_lastPurchaseItemViewPosition = item.ItemViewPosition;
 			var viewController = new CurrencyShopConfirmationViewController(item.ImagePath, item.RewardAmount, this.ShowingGems, OnPurchaseConfirmationComplete);
 			CurrencyShopConfirmationViewController.Present(viewController, ViewPresentation.Immediate);
 
@@ -323,8 +338,7 @@ namespace Belsavel.Game
 			{
 				currencyHudPosition = _shopView.CoinHudRectPosition;
 			}
-			var item = _currencyShopItemViewControllerPool[_lastPurchaseAttemptedIndex];
-			var viewController = new CurrencyShopAnimatedCoinViewController(_shopView.gameObject, ShowingGems, _shopView.purchaseAnimationDuration, _shopView.purchaseAnimationMultiplier, item.ItemViewPosition + _shopView.ItemContainerViewPosition, currencyHudPosition, _lastPurchaseAttemptedIndex);
+			var viewController = new CurrencyShopAnimatedCoinViewController(_shopView.gameObject, ShowingGems, _shopView.purchaseAnimationDuration, _shopView.purchaseAnimationMultiplier, _lastPurchaseItemViewPosition + _shopView.ItemContainerViewPosition, currencyHudPosition, _lastPurchaseAttemptedIndex);
 			CurrencyShopAnimatedCoinViewController.Present(viewController);
 
 			// The dialog stays non-interactive after the animation starts. Nothing shown here

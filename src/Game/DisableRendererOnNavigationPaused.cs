@@ -20,8 +20,8 @@ namespace Belsavel.Game
             NPCEventManager.NPCNavigationResumed += HandleNPCNavigationResumed;
             MeshBakerManager.MeshUpdated += HandleMeshUpdated;
 
-            // Renderers not set in the inspector default to all child renderers.
-            if (renderers == null)
+            // Renderers not set in the inspector (null or empty) default to all child renderers.
+            if (renderers == null || renderers.Length == 0)
             {
                 renderers = gameObject.GetComponentsInChildren<Renderer>();
             }

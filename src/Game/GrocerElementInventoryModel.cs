@@ -457,12 +457,12 @@ namespace Belsavel.Game
                 return false;
             }
 
-            // The cost is read twice, for the event and for the charge. Both reads use the current
-            // time, so the two values can differ if a second boundary passes between them.
-            PurchaseIngredientSpeedUpChangeEventMessage speedUpEvent = new PurchaseIngredientSpeedUpChangeEventMessage(this._cellId, grocerItem.ItemId, grocerItem.GetRestockingCost(MaxStock));
+            // The cost is read once, so the event records what is charged.
+            int restockingCost = grocerItem.GetRestockingCost(MaxStock);
+            PurchaseIngredientSpeedUpChangeEventMessage speedUpEvent = new PurchaseIngredientSpeedUpChangeEventMessage(this._cellId, grocerItem.ItemId, restockingCost);
             ChangeEventController.Instance.AddChangeEvent(speedUpEvent);
             
-            CurrencyManager.Instance.SpendCurrency(grocerItem.GetRestockingCost(MaxStock), CurrencyManager.CurrencyType.FAVORPOINTS);
+            CurrencyManager.Instance.SpendCurrency(restockingCost, CurrencyManager.CurrencyType.FAVORPOINTS);
             // Both fields are cleared, which ends the timer and makes the full MaxStock available
             // again.
             grocerItem.InventoryUsed = 0;

@@ -79,9 +79,8 @@ namespace Belsavel.Game
                 _bothRequirementLevelLockImage.SetActive(!_controller.IsLevelRequirementMet);
                 _bothRequirementLevelCheckImage.SetActive(_controller.IsLevelRequirementMet);
 
-                // The expansion text is formatted with the player's current expansion count, not
-                // with the required minimum.
-                _bothRequirementExpansionText.text = AppStrings.Instance.StringForKey("GROCER:LOCKED_EXPANSION", new object[] { _controller.UserExpansionCount });
+                // The expansion text names the required minimum of expansions.
+                _bothRequirementExpansionText.text = AppStrings.Instance.StringForKey("GROCER:LOCKED_EXPANSION", new object[] { _controller.MinExpansion });
                 // The go button appears only while the expansion requirement is unmet and the
                 // check image only once it is met, so exactly one of the two shows.
                 _bothRequirementExpansionGoButton.SetActive(!_controller.IsExpansionRequirementMet);

@@ -53,8 +53,8 @@ namespace Belsavel.Game
         //! @brief Returns the total time that it takes to repair the grocer.
         public long BuildMaturity { get { return _grocerInventoryItem.CellBoardItem.buildMaturity; } }
 
-        //! @brief Returns the percentage of the process finished.
-        public float TimeProgress { get { return (float)(BuildMaturity - TimeLeft) / (float)BuildMaturity; } }
+        //! @brief Returns the percentage of the process finished; a repair that takes no time is done.
+        public float TimeProgress { get { return BuildMaturity > 0 ? (float)(BuildMaturity - TimeLeft) / (float)BuildMaturity : 1f; } }
 
         //! @brief The time left before the repair has finished.
         public long TimeLeft { get { return _grocerCell.BaseCell.startTime - Core.TimeUtils.Now; } }

@@ -175,18 +175,21 @@ namespace Belsavel.Game
         }
 
         /// <summary>
-        /// If a subscriber throws a NullReferenceException, the whole invocation list is replaced
-        /// with an empty delegate, which also drops every other subscriber.
+        /// A subscriber that throws a NullReferenceException is dropped; the others still hear the
+        /// close.
         /// </summary>
         public void OnViewHideBegin(GameObject view)
         {
-            try
+            foreach (Action onGrocerClosed in OnGrocerClosed.GetInvocationList())
             {
-                OnGrocerClosed();
-            }
-            catch (NullReferenceException)
-            {
-                OnGrocerClosed = delegate { };
+                try
+                {
+                    onGrocerClosed();
+                }
+                catch (NullReferenceException)
+                {
+                    OnGrocerClosed -= onGrocerClosed;
+                }
             }
         }
 

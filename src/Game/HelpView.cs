@@ -26,8 +26,8 @@ public class HelpView : MonoBehaviour
 
     void Start()
     {
-        // Always shows the Android help text; the iOS text asset is assigned but not read here.
-        _bodyText.text = _helpAndroidText.text;
+        // Each platform shows its own help text.
+        _bodyText.text = (Application.platform == RuntimePlatform.IPhonePlayer ? _helpiOSText : _helpAndroidText).text;
     }
 }
 }

@@ -22,6 +22,7 @@ namespace Belsavel.Game
 		private const string kLiftArrowPrefab = "ItemHoldEditModeView";
 
 		private GameObject _arrowUIObject;
+		private bool _liftArrowRemoved;
 
 		public LocalBoardModeHandler() {}
 
@@ -64,10 +65,15 @@ namespace Belsavel.Game
 
 		public void ShowLiftArrow(Action callback)
 		{
-			// The arrow may be created asynchronously; RemoveLiftArrow only destroys it once it
-			// has been assigned.
+			// The arrow may be created asynchronously; one that arrives after RemoveLiftArrow ran is
+			// removed at once.
+			_liftArrowRemoved = false;
 			PrefabLoader.InstantiateOnObject(gameObject, kLiftArrowPrefab, newObj => {
 				_arrowUIObject = newObj;
+				if (_liftArrowRemoved)
+				{
+					RemoveLiftArrow();
+				}
 			});
 
 			StartCoroutine(CheckForSuccessfulLift(callback));
@@ -92,6 +98,7 @@ namespace Belsavel.Game
 
 		private void RemoveLiftArrow()
 		{
+			_liftArrowRemoved = true;
 			if (_arrowUIObject != null)
 			{
 				Destroy(_arrowUIObject);

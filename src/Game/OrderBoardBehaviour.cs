@@ -102,8 +102,11 @@ namespace Belsavel.Game
 				_flyingFood._foodAnchor = _cell.pivot;
 			}
 			
-			// Runs on every item load, so each reload adds another particle instance and only the
-			// newest is kept in particles.
+			// Runs on every item load; the earlier particle instance goes, so only the newest is
+			// kept in particles.
+			if (particles != null) {
+				Destroy(particles.gameObject);
+			}
 			GameObject particle = GameObject.Instantiate(Resources.Load(kParticleSystemPrefabPath)) as GameObject;
 			if (particle != null) {
 				particle.transform.SetParent(_flyingFood._foodAnchor, false);

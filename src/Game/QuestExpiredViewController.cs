@@ -50,12 +50,14 @@ namespace Belsavel.Game
         }
 
         /// <summary>
-        /// Removes the presentation entry so the expired notice does not show again, then clears
-        /// the dialog reference so a later close only records the completion.
+        /// Removes the presentation entry so the expired notice does not show again, and marks the
+        /// quest complete however the dialog was closed (the back button skips CloseDialog), then
+        /// clears the dialog reference so a later close only records the completion.
         /// </summary>
         public void OnViewDismiss(GameObject view)
         {
             Singleton<ViewPresentationManager>.Instance.Remove(ShowView);
+            SeenQuestExpiredView();
 
             _reusableDialog.RemoveComponent<AndroidBackDefaultHideBehavior>();
             _reusableDialog.RemoveComponent<SnapshotRemovalBehavior>();

@@ -183,7 +183,7 @@ namespace Belsavel.Game
         public void ConfirmClose()
         {
             var controller = new QuestLastChanceConfirmViewController(_rewardName, _rewardImage, _rewardInfo, false);
-            controller.SetOnConfirmClose (CloseDialog);
+            controller.SetOnConfirmClose (CloseDialogFromPurchaseCancel);
             QuestLastChanceConfirmViewController.Present(controller, ViewPresentation.Immediate);
         }
 
@@ -247,6 +247,7 @@ namespace Belsavel.Game
 
         private void CloseDialogFromPurchaseCancel()
         {
+            CloseDialog();
             _onCancelLastChance.Invoke();
         }
 

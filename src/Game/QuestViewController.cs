@@ -222,6 +222,7 @@ namespace Belsavel.Game
             if (!String.IsNullOrEmpty(_postDismissAction))
             {
                 Singleton<QuestActionManager>.Instance.PerformAction(_postDismissAction);
+                _postDismissAction = null;
             }
         }
 

@@ -112,12 +112,12 @@ namespace Belsavel.Game
 
 		private void PerformAction(int index)
 		{
-			_listenerOnItemPerformAction(0);
+			_listenerOnItemPerformAction(index);
 		}
 
 		private void BuyItem(int index)
 		{
-			_listenerOnItemBuy(0);
+			_listenerOnItemBuy(index);
 		}
 
 		#endregion Frankenstein

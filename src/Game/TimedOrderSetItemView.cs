@@ -50,7 +50,9 @@ namespace Belsavel.Game
 			// Callbacks are registered before SetupAnimatorState fires a trigger, so the
 			// state-enter handlers are in place for it.
 			_dataSource = data;
-			// State Callbacks
+			// State Callbacks, once per view however often it is configured
+			_adapter.RemoveAnimatorStateCallback("CompleteState", AnimatorStateEventBitmask.StateEnter, OnEnterCompleteState);
+			_adapter.RemoveAnimatorStateCallback("ProgressState", AnimatorStateEventBitmask.StateEnter, OnEnterProgressState);
 			_adapter.AddAnimatorStateCallback("CompleteState", AnimatorStateEventBitmask.StateEnter, OnEnterCompleteState);
 			_adapter.AddAnimatorStateCallback("ProgressState", AnimatorStateEventBitmask.StateEnter, OnEnterProgressState);
 			// Reset state

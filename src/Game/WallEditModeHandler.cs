@@ -31,9 +31,9 @@ namespace Belsavel.Game
 
 		void OnDestroy()
 		{
-			// Runs only if the camera mask still equals the saved one, so a handler destroyed
-			// mid-mode does not change the current mask.
-			if (CameraController.GetLayerMask() == _prevMasks)
+			// Runs only while the camera still uses this mode's walls-only mask, so a handler destroyed
+			// mid-mode gives the camera back its saved mask.
+			if (CameraController.GetLayerMask() == _masks.Value)
 			{
 				CameraController.SetLayerMask(_prevMasks);
 			}

@@ -36,6 +36,8 @@ namespace Belsavel.Social
             _selection.SetIsOn(config.defaultSelected);
             _friendName.text = config.friendName;
             bool hasImage = !string.IsNullOrEmpty(config.imagePath);
+            // A download for the row's earlier friend is stopped first.
+            StopAllCoroutines();
             if (hasImage)
             {
                 StartCoroutine(FacebookHelper.Instance.DownloadProfileImage(config.imagePath, _friendImage, "guide_sam_thumb.png"));

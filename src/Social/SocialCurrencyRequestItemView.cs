@@ -43,7 +43,9 @@ namespace Belsavel.Social
 			_requestId = config.requestId;
 			_selection.SetIsOn(config.defaultSelected);
 			_friendName.text = config.friendName;
-			// With no image path, the placeholder image is shown and no download is started.
+			// A download for the row's earlier friend is stopped. With no image path, the
+			// placeholder image is shown and no download is started.
+			StopAllCoroutines();
 			if(!string.IsNullOrEmpty(config.imagePath))
 			{
 				StartCoroutine(FacebookHelper.Instance.DownloadProfileImage(config.imagePath, _friendImage, "guide_sam_thumb.png"));

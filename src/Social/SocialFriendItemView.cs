@@ -34,6 +34,8 @@ namespace Belsavel.Social
 			_friendId = config.friendId;
 			_selection.SetIsOn(config.defaultSelected);
 			_friendName.text = config.friendName;
+			// A download for the row's earlier friend is stopped first.
+			StopAllCoroutines();
 			StartCoroutine(FacebookHelper.Instance.DownloadProfileImage(config.imagePath, _friendImage, "guide_sam_thumb.png"));
 		}
 

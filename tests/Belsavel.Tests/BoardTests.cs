@@ -150,6 +150,11 @@ namespace Belsavel.Tests
             Run(0.1f);
             Assert.Equal((int)before, (int)CameraController.GetLayerMask());
             Assert.Null(wall.GetComponent<DraggableObjectAlongPlane>());
+
+            GameModeManager.Instance.EnableGameMode<WallEditMode>(new IGameModeListener<WallEditMode>[] { wall });
+            Object.Destroy(wall.gameObject);
+            Run(0.1f);
+            Assert.Equal((int)before, (int)CameraController.GetLayerMask());
         }
 
         [Fact]

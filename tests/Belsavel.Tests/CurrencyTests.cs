@@ -72,6 +72,7 @@ namespace Belsavel.Tests
             Run(0.2f);
             Assert.Equal("The gem store unlocks at level 2.", MessageBody());
             HideMessage();
+            Assert.Equal(new[] { "50/5", "150/12", "450/30" }, Offers());
 
             UserInfo.Instance.Level = 2;
             Find<CurrencyShopView>().ShowCoinShop();

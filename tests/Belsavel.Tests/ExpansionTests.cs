@@ -3,6 +3,7 @@ using Belsavel.CellBoard;
 using Belsavel.CellBoard.ChangeEvents;
 using Belsavel.Core;
 using Belsavel.Core.ChangeEvents;
+using Belsavel.Expansion;
 using Belsavel.Game;
 using Belsavel.Game.ChangeEvents;
 using Belsavel.InputHandling;
@@ -41,6 +42,20 @@ namespace Belsavel.Tests
             Assert.True(QuestManager.Instance.LoadQuestById(6).IsComplete);
             Assert.Equal(new[] { 460, 0, 20 }, new[] { UserInfo.Instance.Cash, Stored(1200), UserInfo.Instance.FavorAmount });
             Assert.NotNull(Sign(6));
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
+        public void TheQuestCompletingLeavesAModelWhoseExpansionIsNotStartedAlone()
+        {
+            UsePlayer(kBricks, kBricksTo);
+            StartGame();
+            var notStarted = new AppExpansionModel(AppExpansionList.Instance.GetExpansionById(6), Find<AppBoardExpansionFeature>().Model);
+
+            Tap(Sign(6).transform);
+
+            Assert.True(QuestManager.Instance.LoadQuestById(6).IsComplete);
+            notStarted.CleanUp();
             Assert.Empty(Errors);
         }
 

@@ -221,6 +221,7 @@ namespace Belsavel.Tests
             GrocerLockedView view = Find<GrocerLockedView>();
             Assert.True(Field<GameObject>(view, "_bothRequirementLevelCheckImage").activeSelf);
             Assert.True(Field<GameObject>(view, "_bothRequirementExpansionGoButton").activeSelf);
+            Assert.Equal("Expand your restaurant 1 times", Text(view, "_bothRequirementExpansionText"));
         }
 
         [Fact]

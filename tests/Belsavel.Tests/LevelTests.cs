@@ -202,7 +202,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void ReloadedPayloadTakesTheNewValuesButKeepsASummaryItsCategoryLacks()
+        public void ReloadedPayloadTakesTheNewValuesAndNoSummaryWhereItsCategoryHasNone()
         {
             StartGame(0.5f);
             AppScheduleLocalNotification payload = new AppScheduleLocalNotification(1, 0, 30, 7, "LN:COOKING:ITEM", "Soup");
@@ -211,7 +211,7 @@ namespace Belsavel.Tests
 
             payload.ReloadNotification(2, 9, 60, 8, "LN:GROCER:CONSTRUCTED", "Dairy Shop");
 
-            Assert.Equal(new object[] { 2, 9, 60, 8, "Dairy Shop is open!", "Your dishes are ready!" },
+            Assert.Equal(new object[] { 2, 9, 60, 8, "Dairy Shop is open!", null },
                 new object[] { payload.Priority, payload.Category, payload.TimeRemaining, payload.Id, payload.NotificationMessage, payload.SummaryText });
         }
 
