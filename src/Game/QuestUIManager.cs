@@ -48,7 +48,7 @@ namespace Belsavel.Game
         {
             // Stops buffering before adding the live listeners, so one completion is not shown by
             // both the tracker and OnQuestCompleted.
-            _questCompleteTracker.StopListentingForQuestCompletion();
+            _questCompleteTracker.StopListeningForQuestCompletion();
             AddListeners();
 
             foreach(var quest in VisibleQuestList.Instance.QuestList)

@@ -18,7 +18,7 @@ namespace Belsavel.Quests
             QuestManager.OnQuestComplete += HandleQuestComplete;
         }
 
-        public void StopListentingForQuestCompletion()
+        public void StopListeningForQuestCompletion()
         {
             QuestManager.OnQuestComplete -= HandleQuestComplete;
         }
