@@ -69,8 +69,8 @@ namespace Belsavel.Social
         {
             // The cell prefab named by GetElementName has to carry a SocialCurrencyGiftItemView,
             // or the cast yields null.
-            var config = element as SocialCurrencyGiftItemView;
-            ConfigureGiftRow(config, _gifts[element.Index]);
+            var view = element as SocialCurrencyGiftItemView;
+            ConfigureGiftRow(view, _gifts[element.Index]);
         }
 
         public void OnCleanupElement(ICollectionViewElement element)
@@ -167,8 +167,8 @@ namespace Belsavel.Social
         private void ReceivedSlider(int count)
         {
             string successText = String.Format(AppSharedStrings.SocialReceivedGifts, count);
-            var error = new MessageSliderViewController(successText, socialImage);
-            MessageSliderViewController.Present(error, ViewPresentation.Immediate);
+            var slider = new MessageSliderViewController(successText, socialImage);
+            MessageSliderViewController.Present(slider, ViewPresentation.Immediate);
         }
 
         private void AcceptGiftLimitReachedError() {

@@ -66,8 +66,8 @@ namespace Belsavel.Social
         {
             // The cell prefab named by GetElementName has to carry a
             // SocialCurrencyRequestItemView.
-            var config = element as SocialCurrencyRequestItemView;
-            ConfigureRequestRow(config, _requests[element.Index]);
+            var view = element as SocialCurrencyRequestItemView;
+            ConfigureRequestRow(view, _requests[element.Index]);
         }
 
         public void OnCleanupElement(ICollectionViewElement element)
@@ -96,11 +96,11 @@ namespace Belsavel.Social
         {
             get{ return AppSharedStrings.SocialButtonRequests;}
         }
-        public void SelectAll(HashSet<string> _selectedItems)
+        public void SelectAll(HashSet<string> selectedItems)
         {
             for (var i = 0; i < _requests.Count; ++i)
             {
-                _selectedItems.Add(_requests[i].requestId);
+                selectedItems.Add(_requests[i].requestId);
             }
         }
         // return: bool indicating whether the flow continues
@@ -116,8 +116,8 @@ namespace Belsavel.Social
         private void SentSlider(int count)
         {
             string successText = string.Format(AppSharedStrings.SocialSentGifts, count);
-            var error = new MessageSliderViewController(successText, socialImage);
-            MessageSliderViewController.Present(error, ViewPresentation.Immediate);
+            var slider = new MessageSliderViewController(successText, socialImage);
+            MessageSliderViewController.Present(slider, ViewPresentation.Immediate);
         }
 
         private void AcceptAskForHelpOrSendGiftLimitReachedError() {
