@@ -23,8 +23,7 @@ public class AppFBIncentivizedLoginRewarder : MonoBehaviour
     public void HandleOnServerFBLoginSuccess(string[] appRequestIds)
     {
         // The request ids are ignored; only the incentive check decides.
-        var isIncentiveAvailable = FacebookHelper.Instance.ShouldAwardLoginIncentive();
-        if (isIncentiveAvailable)
+        if (FacebookHelper.Instance.ShouldAwardLoginIncentive())
         {
             FBLoginRewardViewController.Present(new FBLoginRewardViewController(), ViewPresentation.Immediate);
         }

@@ -141,8 +141,7 @@ namespace Belsavel.Social
                 //remove items from array
                 for (int i = 0; i < itemsToRemove; i++)
                 {
-                    string selectedItem = selectedItemsArray[i];
-                    selectedItems.Remove(selectedItem);
+                    selectedItems.Remove(selectedItemsArray[i]);
                 }
                 //show error
                 var error = new MessageViewController(AppSharedStrings.FailMessageTitle,
@@ -157,8 +156,7 @@ namespace Belsavel.Social
             // Only gifts whose item id equals the social-points item raise the local point count,
             // by their quantity.
             FBGiftingModel.Instance.AcceptAndResendGifts(selectedItems, delegate(int itemId,int quantity) {
-                int socialPointsItem = AppConstants.Instance.SocialPointsItemId;
-                if(itemId == socialPointsItem)
+                if(itemId == AppConstants.Instance.SocialPointsItemId)
                     AppUserInfo.Instance.SocialPoint += quantity;
             }, "Accept gift","Accept",null,ReceivedSlider,AcceptGiftLimitReachedError);
             return success;
