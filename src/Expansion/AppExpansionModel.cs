@@ -20,14 +20,14 @@ namespace Belsavel.Expansion
     {
         ConstructablePartList _partsNeeded;
 
-        protected IQuest QuestMessage = new NullQuest();
+        protected IQuest ExpansionQuest = new NullQuest();
 
         public AppExpansionModel(IExpansionMessage expansionMessage, IExpansionFeatureDatasource datasource)
             : base(expansionMessage, datasource)
         {
             // CleanUp must run to unsubscribe, or the quest manager keeps this model alive.
             QuestManager.OnQuestComplete += HandleQuestComplete;
-            QuestMessage = AppDatasource.QuestForExpansion(ExpansionId);
+            ExpansionQuest = AppDatasource.QuestForExpansion(ExpansionId);
         }
 
         bool IsExpansionUnlocked
@@ -223,9 +223,9 @@ namespace Belsavel.Expansion
         ConstructablePartList ConstructPartList()
         {
             var parts = new ConstructablePartList();
-            var questComplete = QuestMessage.IsComplete;
+            var questComplete = ExpansionQuest.IsComplete;
 
-            foreach (var task in QuestMessage.Tasks)
+            foreach (var task in ExpansionQuest.Tasks)
             {
                 var target = task.GetTargetAsInt();
                 var progress = task.GetProgressAsInt();
