@@ -13,7 +13,7 @@ namespace Belsavel.CellBoard
     /// <summary>
     /// Reads its model as the app-specific type; any other model type throws on the cast.
     /// </summary>
-    public class AppBoardExpansionFeature : global::Belsavel.CellBoard.BoardExpansionFeature
+    public class AppBoardExpansionFeature : BoardExpansionFeature
     {
         protected AppBoardExpansionFeatureModel AppModel
         {
