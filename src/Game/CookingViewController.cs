@@ -472,7 +472,7 @@ public class CookingViewController : IViewControllerPoolDelegate<CookingIngredie
     public float GetMasteryProgress() {
         // When nothing is selected, both values are -1 and this gives 1. A threshold of zero gives
         // infinity or NaN under float division.
-        return (float) GetMasteryCurrentProgress() / (float) GetMasteryNextThresold();
+        return (float) GetMasteryCurrentProgress() / GetMasteryNextThresold();
     }
 
     public int GetDiscoveryTime() {

@@ -32,7 +32,7 @@ namespace Belsavel.Game {
 			_masteryLevelIcon.AsyncLoadSprite(data.MasteryCurrentLevelIcon);	
 			// Fraction for the slider; for example 40 of 100 gives 0.4, while a threshold of zero
 			// gives NaN or infinity.
-			_masteryProgressSlider.value = (float) data.MasteryCurrentProgress / (float) data.MasteryNextThreshold;
+			_masteryProgressSlider.value = (float) data.MasteryCurrentProgress / data.MasteryNextThreshold;
 			_masteryProgressLabel.text = string.Format("{0}/{1}", data.MasteryCurrentProgress, data.MasteryNextThreshold);
 			
 			// _rewardCheckImages sets the row count; the other lists and the data arrays need at

@@ -73,7 +73,7 @@ namespace Belsavel.Game {
 		public float GetProgress()	{ 
 			// Float division, so a zero totalTime gives NaN or infinity rather than throwing; for
 			// example 30 elapsed of 120 gives 0.25.
-			return (float) progressTime / (float) totalTime;
+			return (float) progressTime / totalTime;
 		}
 		public void OnQuickServeTapped() {
 			if (_cookingCellBehaviour.FertilizeSocial()) {

@@ -121,7 +121,7 @@ namespace Belsavel.Game
 			}
 			ICurrencyShopItem first = _currencyShopItemList.GetFirst();
 			ICurrencyShopItem current = _currencyShopItemList[itemIndex];
-			return (int)Mathf.Round(current.RewardAmount - (current.Price * ((float)first.RewardAmount / (float)first.Price)));
+			return (int)Mathf.Round(current.RewardAmount - (current.Price * ((float)first.RewardAmount / first.Price)));
 		}
 
 		/// <summary>
