@@ -458,7 +458,7 @@ public class CookingViewController : IViewControllerPoolDelegate<CookingIngredie
         }
     }
 
-    public int GetMasteryNextThresold()
+    public int GetMasteryNextThreshold()
     {
         if (IsCraftSelected) {
             AppCraftMessage craftMessage = _craftList[SelectedCraftIndex];
@@ -472,7 +472,7 @@ public class CookingViewController : IViewControllerPoolDelegate<CookingIngredie
     public float GetMasteryProgress() {
         // When nothing is selected, both values are -1 and this gives 1. A threshold of zero gives
         // infinity or NaN under float division.
-        return (float) GetMasteryCurrentProgress() / GetMasteryNextThresold();
+        return (float) GetMasteryCurrentProgress() / GetMasteryNextThreshold();
     }
 
     public int GetDiscoveryTime() {

@@ -141,13 +141,13 @@ namespace Belsavel.Game
 
         void SetMasteryRewards(int productId)
         {
-            IRewardDescriptor[] desriptors = ItemMasteryManager.Instance.GetRewardsForItem(productId);
+            IRewardDescriptor[] descriptors = ItemMasteryManager.Instance.GetRewardsForItem(productId);
             ItemMasteryRewardsFactory rewardsFactory = ItemMasteryRewardsFactory.Instance;
             // Only the first kRewardCount descriptors are used; any extra ones are ignored.
-            for (int i = 0; i < desriptors.Length && i < kRewardCount; ++i)
+            for (int i = 0; i < descriptors.Length && i < kRewardCount; ++i)
             {
                 // The cast throws if the manager returns a descriptor of another type.
-                List<IReward> rewards = rewardsFactory.MakeRewardsWithDescriptor((ItemMasteryRewardDescriptor)desriptors[i]);
+                List<IReward> rewards = rewardsFactory.MakeRewardsWithDescriptor((ItemMasteryRewardDescriptor)descriptors[i]);
 
                 if (rewards.IsEmpty())
                 {

@@ -28,14 +28,14 @@ namespace Belsavel.Game
 
 		private int _currencyCount;
 
-		private Action _upsellSucessAction;
+		private Action _upsellSuccessAction;
 
 		private List<ICurrencyShopItem> _coinPurchaseables;
 		
-		public NotEnoughCoinsViewController(int currencyCount, Action upsellSucessAction = null)
+		public NotEnoughCoinsViewController(int currencyCount, Action upsellSuccessAction = null)
 		{
 			_currencyCount = currencyCount;
-			_upsellSucessAction = upsellSucessAction;
+			_upsellSuccessAction = upsellSuccessAction;
 			_currencyShopItemViewControllerPool = new ViewControllerPool<CurrencyShopItemViewController>(this);
 		}
 		
@@ -174,9 +174,9 @@ namespace Belsavel.Game
 		/// </summary>
 		private void PurchaseSuccessCallback(string successMessage)
 		{
-			if (this._upsellSucessAction != null)
+			if (this._upsellSuccessAction != null)
 			{
-				_upsellSucessAction.Invoke();
+				_upsellSuccessAction.Invoke();
 			}
 			this._dialog.Hide();
 		}

@@ -163,7 +163,7 @@ public class SettingsViewController : IViewEventSubscriber, IViewDismissSubscrib
         }
     }
 
-    void FBLoginSuccess(FBUserProfile Profiler)
+    void FBLoginSuccess(FBUserProfile profile)
     {
         _facebookLoggedIn = true;
     }

@@ -77,7 +77,7 @@ namespace Belsavel.Game
 
 		#endregion
 
-		#region ICollectionElementCallbackSubscriP
+		#region ICollectionElementCallbackSubscriber
 
 		public void OnSetupElement(ICollectionViewElement element)
 		{

@@ -106,7 +106,7 @@ namespace Belsavel.Game
 
 		#endregion
 
-		#region ICollectionElementCallbackSubscriP
+		#region ICollectionElementCallbackSubscriber
 
 		public void OnSetupElement(ICollectionViewElement element)
 		{

@@ -172,7 +172,7 @@ namespace Belsavel.Game
 		{
 			var itemId = GetElementData(element.Index);
 			var storageCollectionItemView = element as StorageCollectionItemView;
-			bool islimitedTime = IsLimitedTimeItem(itemId);
+			bool isLimitedTime = IsLimitedTimeItem(itemId);
 			bool isSeasonal = IsSeasonalItem(itemId);
 
 			// Seasonal items never get a delete button, even when discarding is enabled for the
@@ -182,7 +182,7 @@ namespace Belsavel.Game
 				itemId = itemId,
 				thumbnail = GetItemThumbnail(itemId),
 				amount = GetNumberInStorage(itemId),
-				isLimitedTimeItem = islimitedTime,
+				isLimitedTimeItem = isLimitedTime,
 				isSeasonalItem = isSeasonal,
 				showDeleteButton = _showDiscard && BoardStorageManager.Instance.GetStorageTypeForItem(itemId) != BoardStorageManager.StorageType.Seasonal,
 				controller = this,
