@@ -27,14 +27,14 @@ namespace Belsavel.Game {
 			
 			// Mastery levels start at 1 while arrays are zero-based, so level 1 uses index 0;
 			// level 0 or anything above the array length throws IndexOutOfRangeException.
-			int idx = data.MasteryCurrentLevel - 1;
-			_craftItemName.text = string.Format("{0} {1}", _masteryRewardItemPrefixNames[idx], data.ItemName);
+			int levelIndex = data.MasteryCurrentLevel - 1;
+			_craftItemName.text = string.Format("{0} {1}", _masteryRewardItemPrefixNames[levelIndex], data.ItemName);
 			
 			_craftItemImage.AsyncLoadSprite(data.ItemThumbnail);
 			_masteryLevelIcon.AsyncLoadSprite(data.MasteryCurrentLevelIcon);
 			
-			_rewardImage.AsyncLoadSprite(data.MasteryRewardImages[idx]);
-			_rewardAmount.text = data.MasteryRewardAmounts[idx];
+			_rewardImage.AsyncLoadSprite(data.MasteryRewardImages[levelIndex]);
+			_rewardAmount.text = data.MasteryRewardAmounts[levelIndex];
 		}	
 	}
 }

@@ -13,8 +13,8 @@ namespace Belsavel.Game {
 		private CookingMasteredView _masteredView;
 		private	CraftMasteryViewData _craftDataSource;
 		
-		public CookingMasteredViewController(int craftId) {
-			_craftDataSource = new CraftMasteryViewData (craftId);
+		public CookingMasteredViewController(int itemId) {
+			_craftDataSource = new CraftMasteryViewData (itemId);
 		}
 		
 		public static void Present(CookingMasteredViewController controller, ViewPresentation type) {

@@ -66,12 +66,12 @@ public class CookingViewController : IViewControllerPoolDelegate<CookingIngredie
             var discoveryCraftA = Singleton<DiscoveryManager>.Instance.DiscoveryCraftForRecipe(a.BaseCraft.craftId) ?? a;
             var discoveryCraftB = Singleton<DiscoveryManager>.Instance.DiscoveryCraftForRecipe(b.BaseCraft.craftId) ?? b;
 
-            var knowRecipeA = discoveryCraftA.IsLimitedTimeCraft && !discoveryCraftA.IsExpired();
-            var knowRecipeB = discoveryCraftB.IsLimitedTimeCraft && !discoveryCraftB.IsExpired();
+            var isActiveLimitedTimeA = discoveryCraftA.IsLimitedTimeCraft && !discoveryCraftA.IsExpired();
+            var isActiveLimitedTimeB = discoveryCraftB.IsLimitedTimeCraft && !discoveryCraftB.IsExpired();
 
-            if (knowRecipeA != knowRecipeB) {
+            if (isActiveLimitedTimeA != isActiveLimitedTimeB) {
                 // The arguments are swapped so that true sorts before false.
-                return knowRecipeB.CompareTo(knowRecipeA);
+                return isActiveLimitedTimeB.CompareTo(isActiveLimitedTimeA);
             }
 
             // put all discovery recipes at the back

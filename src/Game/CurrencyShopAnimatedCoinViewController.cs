@@ -23,12 +23,12 @@ namespace Belsavel.Game
         int animatedViewCount;
         public static event Action OnAnimationComplete = delegate { };
 
-        public CurrencyShopAnimatedCoinViewController(GameObject parentObject, bool isGem, float dur, float animMulti, Vector3 startPos, Vector3 targetPos, int index)
+        public CurrencyShopAnimatedCoinViewController(GameObject parentObject, bool isGem, float duration, float animMultiplier, Vector3 startPos, Vector3 targetPos, int index)
         {
             _parentObject = parentObject;
             isFavor = isGem;
-            duration = dur;
-            animMultiplier = animMulti;
+            this.duration = duration;
+            this.animMultiplier = animMultiplier;
             startPosition = startPos;
             targetPosition = targetPos;
             itemIndex = index;

@@ -38,13 +38,13 @@ namespace Belsavel.Game
 				}
 				else if (message.PlacedMaxNumberForLevel())
 				{
-					int maxLevel = message.NextLevelForLimitChange();
+					int nextLevel = message.NextLevelForLimitChange();
 					// Int32.MaxValue means no later level raises the limit, so the max message is
 					// shown instead of a level.
-					if (maxLevel < Int32.MaxValue)
+					if (nextLevel < Int32.MaxValue)
 					{
-						_itemDescription.text = String.Format(AppSharedStrings.ItemLimitMessageFormat, message.BaseItem.name, maxLevel);
-						_unlockLevel.text = String.Format(AppSharedStrings.ItemLockedLevelString, maxLevel);
+						_itemDescription.text = String.Format(AppSharedStrings.ItemLimitMessageFormat, message.BaseItem.name, nextLevel);
+						_unlockLevel.text = String.Format(AppSharedStrings.ItemLockedLevelString, nextLevel);
 					}
 					else
 					{

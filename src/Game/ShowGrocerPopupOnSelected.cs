@@ -19,8 +19,8 @@ namespace Belsavel.Game
 		{
 			var model = _behaviour.GetReorderedSharedGrocerModel();
 			// The same model is passed for both view parameters.
-			var view = new GrocerViewController(model, model);
-			GrocerViewController.Present(view, Belsavel.UI.ViewPresentation.Immediate);
+			var controller = new GrocerViewController(model, model);
+			GrocerViewController.Present(controller, Belsavel.UI.ViewPresentation.Immediate);
 		}
 	}
 }

@@ -18,10 +18,10 @@ namespace Belsavel.Game
 		public void Configure(TimedOrderSetItemCollectionViewController controller)
 		{
 			// Both roles are set before ReloadData so the reload works against this controller.
-			var dataSource = gameObject.GetComponent<ICollectionView>();
-			dataSource.ElementCallbackSubscriber = controller;
-			dataSource.DataProvider = controller;
-			dataSource.ReloadData();
+			var collectionView = gameObject.GetComponent<ICollectionView>();
+			collectionView.ElementCallbackSubscriber = controller;
+			collectionView.DataProvider = controller;
+			collectionView.ReloadData();
 		}
 	}
 }
