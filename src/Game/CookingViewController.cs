@@ -281,8 +281,7 @@ public class CookingViewController : IViewControllerPoolDelegate<CookingIngredie
     {
         // The index refers to a position in the selected recipe's parts. The pool asks for at most
         // PoolCount entries.
-        var viewController = new CookingIngredientViewController(_ingredientContainer.gameObject, _craftList[SelectedCraftIndex].BaseCraft.parts[index]);
-        return viewController;
+        return new CookingIngredientViewController(_ingredientContainer.gameObject, _craftList[SelectedCraftIndex].BaseCraft.parts[index]);
     }
 
     public void RefreshPoolableViewController(CookingIngredientViewController viewController, int index)
@@ -494,8 +493,7 @@ public class CookingViewController : IViewControllerPoolDelegate<CookingIngredie
                 return null;
             }
 
-            AppCraftMessage discoveryCraft = Singleton<DiscoveryManager>.Instance.DiscoveryCraftForRecipe(SelectedCraftId);
-            return discoveryCraft;
+            return Singleton<DiscoveryManager>.Instance.DiscoveryCraftForRecipe(SelectedCraftId);
         }
 
         return null;
@@ -579,8 +577,7 @@ public class CookingViewController : IViewControllerPoolDelegate<CookingIngredie
         if (!missingParts.IsEmpty()) {
             List<AppItemMessage> missingItemMessages = new List<AppItemMessage>();
             foreach (var part in missingParts) {
-                var appItem = AppItemList.Instance.LoadById(part.PartId);
-                missingItemMessages.Add(appItem);
+                missingItemMessages.Add(AppItemList.Instance.LoadById(part.PartId));
             }
 
             //sort parts by build maturity
@@ -668,8 +665,7 @@ public class CookingViewController : IViewControllerPoolDelegate<CookingIngredie
             return 0;
         }
 
-        int grocerItemId = defaultStorageCell.GetMoreItemId(ingredientId);
-        return grocerItemId;
+        return defaultStorageCell.GetMoreItemId(ingredientId);
     }
 
     void OpenGrocerDialogForItem(AppItemMessage missingItem) {

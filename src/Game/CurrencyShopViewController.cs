@@ -193,8 +193,7 @@ namespace Belsavel.Game
 			
 			foreach (AppCoinPackageMessage appCoinPackageMessage in AppCoinPackageList.Instance.CoinPackages)
 			{
-				AppCoinPackage item = new AppCoinPackage(appCoinPackageMessage);
-				list.Add(item);
+				list.Add(new AppCoinPackage(appCoinPackageMessage));
 			}
 
 			list.Sort(delegate(ICurrencyShopItem itemA, ICurrencyShopItem itemB)
@@ -213,8 +212,7 @@ namespace Belsavel.Game
 			{
 				if (storeProduct.IsFavorPackage)
 				{
-					FavorPackage item = new FavorPackage(storeProduct);
-					list.Add(item);
+					list.Add(new FavorPackage(storeProduct));
 				}
 			}
 

@@ -86,8 +86,7 @@ namespace Belsavel.Game
         /// </summary>
         public PartsNeededItemViewController MakePoolableViewController(int index)
         {
-            PartsNeededItemViewController viewController = new PartsNeededItemViewController(_partsContainer.gameObject, _behaviour.PartsForRepair[index], "GrocerPartsNeededItemCell");
-            return viewController;
+            return new PartsNeededItemViewController(_partsContainer.gameObject, _behaviour.PartsForRepair[index], "GrocerPartsNeededItemCell");
         }
 
         public void RefreshPoolableViewController(PartsNeededItemViewController viewController, int index)

@@ -44,8 +44,7 @@ namespace Belsavel.Game {
                 _upgradeView = dialog.GetComponent<GrocerUpgradeView>();
                 _upgradeView.Configure(this);
 
-                GameObject dialogView = dialog.gameObject;
-                dialogView.GetOrAddComponent<AndroidBackDefaultHideBehavior>();
+                dialog.gameObject.GetOrAddComponent<AndroidBackDefaultHideBehavior>();
                 dialog.SubscribeToViewEvents(this);
                 dialog.Show();
             });
@@ -71,8 +70,7 @@ namespace Belsavel.Game {
         /// _partsContainer must already be set by InitializeItemViewControllers.
         /// </summary>
         public PartsNeededItemViewController MakePoolableViewController(int index) {
-            PartsNeededItemViewController viewController = new PartsNeededItemViewController(_partsContainer.gameObject, _upgradeModel.PartsForUpgrade[index], "GrocerPartsNeededItemCell");
-            return viewController;
+            return new PartsNeededItemViewController(_partsContainer.gameObject, _upgradeModel.PartsForUpgrade[index], "GrocerPartsNeededItemCell");
         }
 
         public void RefreshPoolableViewController(PartsNeededItemViewController viewController, int index) {

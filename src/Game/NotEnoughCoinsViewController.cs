@@ -50,8 +50,7 @@ namespace Belsavel.Game
 			                                           {
 				_dialog = dialog;
 				HUDStack.Instance.Push(HUDStack.State.Currency);
-				NotEnoughCurrencyView component = _dialog.GetComponent<NotEnoughCurrencyView>();
-				component.Configure(this);
+				_dialog.GetComponent<NotEnoughCurrencyView>().Configure(this);
 				_dialog.GetOrAddComponent<AndroidBackDefaultHideBehavior>();
 				_dialog.SubscribeToViewEvents(this);
 				_dialog.Show();

@@ -203,8 +203,7 @@ namespace Belsavel.Game
 			#region IViewControllerPoolDelegate methods
 			public RewardViewController MakePoolableViewController(int index)
 			{
-				RewardViewController viewController = new RewardViewController(RewardContainer.gameObject, "OrderBoardLargeRewardView", _controller.Rewards[index]);
-				return viewController;
+				return new RewardViewController(RewardContainer.gameObject, "OrderBoardLargeRewardView", _controller.Rewards[index]);
 			}
 			
 			public void RefreshPoolableViewController(RewardViewController viewController, int index)
@@ -237,8 +236,7 @@ namespace Belsavel.Game
 			#region IViewControllerPoolDelegate methods
 			public RewardViewController MakePoolableViewController(int index)
 			{
-				RewardViewController viewController = new RewardViewController(LootContainer.gameObject, "OrderBoardLootRewardView", _controller.LootRewards[index]);
-				return viewController;
+				return new RewardViewController(LootContainer.gameObject, "OrderBoardLootRewardView", _controller.LootRewards[index]);
 			}
 			
 			public void RefreshPoolableViewController(RewardViewController viewController, int index)

@@ -355,9 +355,7 @@ namespace Belsavel.Game
         /// </summary>
         public RewardViewController MakePoolableViewController(int index)
         {
-            var reward = SelectedQuest.Rewards[index];
-            var rewardView = new RewardViewController(_rewardsParent, "QuestRewardView", reward);
-            return rewardView;
+            return new RewardViewController(_rewardsParent, "QuestRewardView", SelectedQuest.Rewards[index]);
         }
 
         public void RefreshPoolableViewController(RewardViewController viewController, int index)

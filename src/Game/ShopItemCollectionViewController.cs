@@ -201,8 +201,7 @@ namespace Belsavel.Game
 			// because _shopItemList starts null.
 			for(int i = 0; i < _shopItemList.Count; ++i)
 			{
-				var cur = _shopItemList[i];
-				if(itemId == cur.ItemId)
+				if(itemId == _shopItemList[i].ItemId)
 				{
 					return i;
 				}

@@ -236,9 +236,7 @@ namespace Belsavel.Game
 		{
 			// Each pooled controller is bound to a part by index. Refresh rebinds by index, so the
 			// pool count must follow PartsForUpgrade.Count.
-			var viewController = new PartsNeededItemViewController(_partsContainer.gameObject, _behaviour.PartsForUpgrade[index], "PartsNeededItemCell");
-			
-			return viewController;
+			return new PartsNeededItemViewController(_partsContainer.gameObject, _behaviour.PartsForUpgrade[index], "PartsNeededItemCell");
 		}
 
 		public void RefreshPoolableViewController(PartsNeededItemViewController viewController, int index)
