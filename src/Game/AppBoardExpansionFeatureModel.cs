@@ -94,7 +94,7 @@ namespace Belsavel.Game
                     if (data.criteria.Length > 0)
                     {
                         int itemIdNeeded = (int)data.criteria[0].itemId;
-                        EventManager.BroadcastEvent(new SpendInventoryItemOnQuestEvent((int)itemIdNeeded, amount, task.QuestId, task.TaskIndex));
+                        EventManager.BroadcastEvent(new SpendInventoryItemOnQuestEvent(itemIdNeeded, amount, task.QuestId, task.TaskIndex));
                     }
                 }
             }

@@ -12,7 +12,7 @@ public class AppCategorySlotList : BaseCategorySlotList<AppCategorySlotMessage, 
         // Returns the first slot in dictionary order whose explicit id list holds the item.
         foreach( var slotPair in Data.data )
         {
-            var slotMsg = (AppCategorySlotMessage)slotPair.Value;
+            var slotMsg = slotPair.Value;
             var hasExplicitSlot = slotMsg.itemIds != null;
             if( hasExplicitSlot == false )
                 continue;
@@ -35,7 +35,7 @@ public class AppCategorySlotList : BaseCategorySlotList<AppCategorySlotMessage, 
         {
             foreach( var slotPair in Data.data )
             {
-                var slotMsg = (AppCategorySlotMessage)slotPair.Value;
+                var slotMsg = slotPair.Value;
 
                 // Slots with no category array cannot match by category and are skipped.
                 if( slotMsg.BaseCategorySlot.category == null )
@@ -60,8 +60,7 @@ public class AppCategorySlotList : BaseCategorySlotList<AppCategorySlotMessage, 
 
             foreach( var message in Data.data.Values )
             {
-                var slotMsg = (AppCategorySlotMessage)message;
-                result.Add( slotMsg );
+                result.Add( message );
             }
 
             return result;

@@ -9,7 +9,7 @@ public class AppCurrencyConverter : CurrencyConverter
     {
         // Rounds up so any fraction of the ratio costs a full unit. Example: ratio 10 and 25 gems
         // give 3.
-        return Mathf.CeilToInt(((float)gemAmout) / Singleton<AppConstants>.Instance.SocialGemToQickServeRatio);
+        return Mathf.CeilToInt(gemAmout / Singleton<AppConstants>.Instance.SocialGemToQickServeRatio);
     }
 }
 }

@@ -37,10 +37,8 @@ public class AppItemList : BaseItemList<AppItemMessage, AppItemList> {
 
 	public AppItemMessage [] GetIngredientsForGrocer( int grocerType )
 	{
-		// Every entry in the data is cast to AppItemMessage, so the list must hold only that type
-		// or the cast throws.
 		var result = Data.data.Values
-			.Select( item => new { item = item, itemMessage = (AppItemMessage)item} )
+			.Select( item => new { item = item, itemMessage = item} )
 			.Where( a => a.itemMessage.IsIngredientForGrocer( grocerType ) )
 			.Select( a => a.itemMessage );
 		return result.ToArray();
@@ -49,7 +47,7 @@ public class AppItemList : BaseItemList<AppItemMessage, AppItemList> {
 	public AppItemMessage [] GetApplianceItemsOfType( int applianceType )
 	{
 		var result = Data.data.Values
-			.Select( item => new { item = item, itemMessage = (AppItemMessage)item} )
+			.Select( item => new { item = item, itemMessage = item} )
 			.Where( a => a.itemMessage.IsApplianceItemOfType( applianceType ) )
 			.Select( a => a.itemMessage );
 		return result.ToArray();

@@ -89,9 +89,9 @@ namespace Belsavel.Game
 				gameObject.transform.parent = BoardManager.Instance.transform;
 			}
 
-			var liftEffect = gameObject.GetOrAddComponent<CellLiftEffect>();
-			var pulseEffect = gameObject.GetOrAddComponent<CellPulseEffect>();
-			var rotateEffect = gameObject.GetOrAddComponent<RotatableCell>();
+			gameObject.GetOrAddComponent<CellLiftEffect>();
+			gameObject.GetOrAddComponent<CellPulseEffect>();
+			gameObject.GetOrAddComponent<RotatableCell>();
 			var drag = gameObject.GetOrAddComponent<DraggableObjectAlongPlane>();
 			// The drag mask is set on every entry, since the component may be newly added or left
 			// over.

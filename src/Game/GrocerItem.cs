@@ -215,12 +215,12 @@ namespace Belsavel.Game
             // timeInterval is always 1 from the caller, so this gives one increment per second.
             // Example: maturity 600, base cost 30 gives 0.05 per second; 200 seconds left rounds
             // up to 10.
-            int totalIncrements = Mathf.CeilToInt((float)maturity / (float)timeInterval);
+            int totalIncrements = Mathf.CeilToInt((float)maturity / timeInterval);
             if(totalIncrements == 0)
             {
                 return 0;
             }
-            float costPerIncrement = (float)baseFertilizeCost / (float)totalIncrements;
+            float costPerIncrement = (float)baseFertilizeCost / totalIncrements;
             float remainingCost = costPerIncrement * ((float)fertilizeTimeLeft / timeInterval);
             // Once maturity has passed the time left goes negative, and the result is clamped to
             // 0.

@@ -54,7 +54,7 @@ namespace Belsavel.Game
         public long BuildMaturity { get { return _grocerInventoryItem.CellBoardItem.buildMaturity; } }
 
         //! @brief Returns the percentage of the process finished; a repair that takes no time is done.
-        public float TimeProgress { get { return BuildMaturity > 0 ? (float)(BuildMaturity - TimeLeft) / (float)BuildMaturity : 1f; } }
+        public float TimeProgress { get { return BuildMaturity > 0 ? (float)(BuildMaturity - TimeLeft) / BuildMaturity : 1f; } }
 
         //! @brief The time left before the repair has finished.
         public long TimeLeft { get { return _grocerCell.BaseCell.startTime - Core.TimeUtils.Now; } }
