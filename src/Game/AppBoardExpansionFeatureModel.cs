@@ -44,7 +44,7 @@ namespace Belsavel.Game
             }
 
             // The cast throws for any expansion that is not an AppExpansionMessage.
-            if (!HasAllRequiedExpansions((AppExpansionMessage)expansion))
+            if (!HasAllRequiredExpansions((AppExpansionMessage)expansion))
             {
                 return false;
             }
@@ -138,7 +138,7 @@ namespace Belsavel.Game
             return expansionQuests;
         }
 
-        private bool HasAllRequiedExpansions(AppExpansionMessage expansion)
+        private bool HasAllRequiredExpansions(AppExpansionMessage expansion)
         {
             // A null requiredExpansionIds list makes this loop throw.
             foreach (var id in expansion.requiredExpansionIds)

@@ -32,15 +32,15 @@ public class AppDiscoverRecipesAchievements : MonoBehaviour, IEventListener
         // The offset is added to the count before the thresholds are compared.
         var uniqueDiscoveredCraftsCount = DiscoveryManager.Instance.UniqueDiscoveredCraftsCount + AppConstants.Instance.AchievementDiscoverReciptCountOffset;
 
-        Dictionary<int, string> discoverRecipesUnlockRules = AppPlatformAchievements.Instance.DiscoverRecipesAchivementIds;
+        Dictionary<int, string> discoverRecipesUnlockRules = AppPlatformAchievements.Instance.DiscoverRecipesAchievementIds;
         foreach (var rule in discoverRecipesUnlockRules)
         {
             var achievementId = rule.Value;
-            var achivementStateTriggerValue = rule.Key;
+            var achievementStateTriggerValue = rule.Key;
 
             // Reached thresholds are unlocked again on every event, so unlocking an achievement
             // twice must be harmless.
-            if (uniqueDiscoveredCraftsCount >= achivementStateTriggerValue)
+            if (uniqueDiscoveredCraftsCount >= achievementStateTriggerValue)
             {
                 SocialPlatformUtils.Instance.UnlockAchievement (achievementId);
             }

@@ -32,15 +32,15 @@ public class AppExpansionAchievements : MonoBehaviour, IEventListener
     {
         // The offset is subtracted, so expansions that don't count toward achievements are left
         // out.
-        var expanndCount = SharedBoard.Instance.UserExpansions.data.Count - AppConstants.Instance.AchievementExpansionCountOffset;
+        var expansionCount = SharedBoard.Instance.UserExpansions.data.Count - AppConstants.Instance.AchievementExpansionCountOffset;
 
-        Dictionary<int, string> expansionRules = AppPlatformAchievements.Instance.ExpansionAchivementIds;
+        Dictionary<int, string> expansionRules = AppPlatformAchievements.Instance.ExpansionAchievementIds;
         foreach (var rule in expansionRules)
         {
             var achievementId = rule.Value;
-            var achivementStateTriggerValue = rule.Key;
+            var achievementStateTriggerValue = rule.Key;
 
-            if (expanndCount >= achivementStateTriggerValue)
+            if (expansionCount >= achievementStateTriggerValue)
             {
                 SocialPlatformUtils.Instance.UnlockAchievement (achievementId);
             }

@@ -74,13 +74,13 @@ public class AppGrocersOpenAchievements : MonoBehaviour, IEventListener
     {
         var numbersOfActiveGrocers = NumberOfAvailableShops;
 
-		Dictionary<int, string> grocerOpenRules = AppPlatformAchievements.Instance.GrocerOpenAchivementIds;
+		Dictionary<int, string> grocerOpenRules = AppPlatformAchievements.Instance.GrocerOpenAchievementIds;
 		foreach (var rule in grocerOpenRules)
         {
 			var achievementId = rule.Value;
-			var achivementStateTriggerValue = rule.Key;
+			var achievementStateTriggerValue = rule.Key;
 
-			if (numbersOfActiveGrocers >= achivementStateTriggerValue)
+			if (numbersOfActiveGrocers >= achievementStateTriggerValue)
             {
                 SocialPlatformUtils.Instance.UnlockAchievement (achievementId);
             }

@@ -31,11 +31,11 @@ public class AppLevelUpAchievements : MonoBehaviour
         foreach (var rule in levelRules)
         {
             var achievementId = rule.Value;
-            var achivementStateTriggerValue = rule.Key;
+            var achievementStateTriggerValue = rule.Key;
 
             // Lower thresholds are sent again on each level change; skipped levels are still
             // covered because the check is >=.
-            if (level >= achivementStateTriggerValue)
+            if (level >= achievementStateTriggerValue)
             {
                 SocialPlatformUtils.Instance.UnlockAchievement (achievementId);
             }

@@ -21,7 +21,7 @@ public class AppPlatformAchievements : GameContextModel<AppPlatformAchievementsM
         }
     }
     
-    public Dictionary<int, string> ExpansionAchivementIds
+    public Dictionary<int, string> ExpansionAchievementIds
     { 
         get 
         { 
@@ -29,7 +29,7 @@ public class AppPlatformAchievements : GameContextModel<AppPlatformAchievementsM
         }
     }
     
-    public Dictionary<int, string> DiscoverRecipesAchivementIds 
+    public Dictionary<int, string> DiscoverRecipesAchievementIds 
     { 
         get 
         { 
@@ -37,7 +37,7 @@ public class AppPlatformAchievements : GameContextModel<AppPlatformAchievementsM
         }
     }
     
-    public Dictionary<int, string> GrocerOpenAchivementIds
+    public Dictionary<int, string> GrocerOpenAchievementIds
     { 
         get 
         { 

@@ -19,9 +19,9 @@ public class AppSocialPlatformAuthenticate : MonoBehaviour
 
         // Read as 0 if the key has never been stored, so the first eligible level-up prompts right
         // away.
-        var lastAecheivementPopup = PlayerPrefsX.GetLong("LastAchievementAuthorizeElapse");
+        var lastAchievementPopup = PlayerPrefsX.GetLong("LastAchievementAuthorizeElapse");
         var now = TimeUtils.Now;
-        return now - lastAecheivementPopup > AppConstants.Instance.AndroidAuthenticateElapse;
+        return now - lastAchievementPopup > AppConstants.Instance.AndroidAuthenticateElapse;
     }
 
     void SetLastAchievementAuthorizeElapse()

@@ -113,7 +113,7 @@ namespace Belsavel.Game
             BoardManager.Instance.BuildBoard();
             AddSceneObject<AppBoardExpansionFeature>().Model = new AppBoardExpansionFeatureModel();
 
-            QuestUIManager.Instance.PreInitialzeSetup();
+            QuestUIManager.Instance.PreInitializeSetup();
             _questUI = QuestUIManager.Instance.Initialize();
             HUDViewController.Present(new HUDViewController());
         }

@@ -118,7 +118,7 @@ namespace Belsavel.Game
         /// <summary>The speed-up's gems in social points.</summary>
         public int FertilizeSocialCost
         {
-            get { return AppCurrencyConverter.QickServeAmountForGem(FertilizeCost); }
+            get { return AppCurrencyConverter.QuickServeAmountForGem(FertilizeCost); }
         }
 
         /// <summary>Finishes the running craft at once for social points.</summary>

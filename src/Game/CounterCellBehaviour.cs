@@ -131,7 +131,7 @@ namespace Belsavel.Game
         /// <summary>The sale's gems in social points.</summary>
         public int FertilizeSocialCost()
         {
-            return AppCurrencyConverter.QickServeAmountForGem(FertilizeCost());
+            return AppCurrencyConverter.QuickServeAmountForGem(FertilizeCost());
         }
 
         /// <summary>Serves every serving at once (quick serve) for social points.</summary>

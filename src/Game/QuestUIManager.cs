@@ -39,7 +39,7 @@ namespace Belsavel.Game
         /// Completions that happen before Initialize are buffered by the tracker and replayed
         /// there.
         /// </summary>
-        public void PreInitialzeSetup()
+        public void PreInitializeSetup()
         {
             _questCompleteTracker.StartListeningForQuestCompletion();
         }

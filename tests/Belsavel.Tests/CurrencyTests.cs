@@ -276,7 +276,7 @@ namespace Belsavel.Tests
         {
             StartGame();
 
-            Assert.Equal(new[] { 0, 1, 2, 3 }, new[] { 0, 1, 4, 5 }.Select(AppCurrencyConverter.QickServeAmountForGem));
+            Assert.Equal(new[] { 0, 1, 2, 3 }, new[] { 0, 1, 4, 5 }.Select(AppCurrencyConverter.QuickServeAmountForGem));
         }
     }
 }
