@@ -123,19 +123,19 @@ namespace Belsavel.Game
         public IQuest QuestForExpansion(int expansionId)
         {
             var quests = QuestModel.QuestMap;
-            IQuest expansionQuests = new NullQuest();
+            IQuest expansionQuest = new NullQuest();
 
             foreach (var kvp in quests)
             {
                 var quest = kvp.Value;
                 if (quest.GetData().rewardUnlockExpansionId == expansionId)
                 {
-                    expansionQuests = quest;
+                    expansionQuest = quest;
                     break;
                 }
             }
 
-            return expansionQuests;
+            return expansionQuest;
         }
 
         private bool HasAllRequiredExpansions(AppExpansionMessage expansion)

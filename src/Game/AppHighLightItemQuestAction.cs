@@ -43,10 +43,10 @@ namespace Belsavel.Game
             else
             {
 
-                var app = Singleton<AppItemList>.Instance[itemId];
+                var item = Singleton<AppItemList>.Instance[itemId];
                 // Appliances that are not recipes center on their associated appliance. Anything
                 // else highlights the cell anchor and moves the camera there.
-                if (app.IsAppliance && !app.IsRecipe)
+                if (item.IsAppliance && !item.IsRecipe)
                 {
                     var action = new GameActionCenterAndHighlightAssociatedAppliance(itemId);
                     action.Execute();

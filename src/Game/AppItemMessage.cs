@@ -176,9 +176,9 @@ public class AppItemMessage : ProtobufMessage, ICurrencyPurchasable, ICellBoardI
     {
         // Limits are always read from the base item of an upgrade chain, so upgraded variants
         // share one limit.
-        var itemMessageV2 = (AppItemMessage)ItemUpgradeManager.Instance.BaseItem(BaseItem.itemId);
-        var limit        = itemMessageV2.CellBoardItem.maxAllowed;
-        var itemLimitMsgs = itemMessageV2.itemLimits;
+        var chainBaseItem = (AppItemMessage)ItemUpgradeManager.Instance.BaseItem(BaseItem.itemId);
+        var limit        = chainBaseItem.CellBoardItem.maxAllowed;
+        var itemLimitMsgs = chainBaseItem.itemLimits;
         if (itemLimitMsgs != null)
         {
             var itemLimits = itemLimitMsgs.data;
@@ -210,8 +210,8 @@ public class AppItemMessage : ProtobufMessage, ICurrencyPurchasable, ICellBoardI
             return MinLevel;
         
         var nextLevel = int.MaxValue;
-        var itemMessageV2 = (AppItemMessage)ItemUpgradeManager.Instance.BaseItem(BaseItem.itemId);
-        var itemLimitMsgs = itemMessageV2.itemLimits;
+        var chainBaseItem = (AppItemMessage)ItemUpgradeManager.Instance.BaseItem(BaseItem.itemId);
+        var itemLimitMsgs = chainBaseItem.itemLimits;
         if (itemLimitMsgs != null)
         {
             var itemLimits = itemLimitMsgs.data;

@@ -298,8 +298,8 @@ namespace Belsavel.Game
                 else if (itemA.IsUnlocked)
                 {
                     //The items are unlocked
-                    int countA = this.GetNumberInStorage(s_b.itemId);
-                    return countA.CompareTo(GetNumberInStorage(s_a.itemId));
+                    int countB = this.GetNumberInStorage(s_b.itemId);
+                    return countB.CompareTo(GetNumberInStorage(s_a.itemId));
                 }
                 else
                 {

@@ -55,15 +55,15 @@ namespace Belsavel.Game
                 return false;
             }
 
-            int res = 0;
+            int craftingCount = 0;
             AppCellMessage[] appliances = Singleton<AppBoard>.Instance.GetApplianceCells();
             for(int i = 0; i < appliances.Length; i++){
                if(appliances[i].BaseCell.craftId != 0){
-                    res++;
+                    craftingCount++;
                }
             }
 
-            return res == appliances.Length;
+            return craftingCount == appliances.Length;
         }
 
         public bool HasShownPreAuthPromptWithApplianceTrigger() {

@@ -261,17 +261,17 @@ namespace Belsavel.Game
         public List<AppScheduleLocalNotification> GetScheduledNotification()
         {
             // Schedules one notification while crafting, and an empty list otherwise.
-            List<AppScheduleLocalNotification> ret = new List<AppScheduleLocalNotification>();
+            List<AppScheduleLocalNotification> notifications = new List<AppScheduleLocalNotification>();
             if (!IsCrafting())
             {
-                return ret;
+                return notifications;
             }
 
             int craftId = CellMessage.BaseCell.craftId;
-            ret.Add(new AppScheduleLocalNotification((int)NotificationIDs.NT_COOKING,
+            notifications.Add(new AppScheduleLocalNotification((int)NotificationIDs.NT_COOKING,
                 0, CookingCraftModel.CraftTimeRemaining, craftId,
                 "LN:COOKING:ITEM", CookingCraftModel.GetCraftName(craftId)));
-            return ret;
+            return notifications;
         }
 
         /// <summary>

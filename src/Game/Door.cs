@@ -141,9 +141,9 @@ namespace Belsavel.Game
         {
             // A character seen at the exit first is finishing a walk out; reaching the entry ends
             // that pass.
-            var everythingsFine = npcsExiting.Remove(npc);
+            var wasExiting = npcsExiting.Remove(npc);
 
-            if (!everythingsFine)
+            if (!wasExiting)
             {
                 // Inverse, so we don't get added to exiting set
                 npcsEntering.Add(npc);

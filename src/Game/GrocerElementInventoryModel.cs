@@ -620,7 +620,7 @@ namespace Belsavel.Game
 
         public List<AppScheduleLocalNotification> GetRestockingNotifications()
         {
-            var notification = new List<AppScheduleLocalNotification>();
+            var notifications = new List<AppScheduleLocalNotification>();
 
             foreach (var grocerItem in GrocerItems)
             {
@@ -628,11 +628,11 @@ namespace Belsavel.Game
                 // remaining time, cast to int.
                 if (grocerItem.GetTimeUntilRestock() > 0)
                 {
-                    notification.Add(new AppScheduleLocalNotification((int)ExternalNotificationType.GrocersRestockReminder, 1, (int)grocerItem.GetTimeUntilRestock(), grocerItem.ItemId, "LN:GROCER:ITEM", grocerItem.name));
+                    notifications.Add(new AppScheduleLocalNotification((int)ExternalNotificationType.GrocersRestockReminder, 1, (int)grocerItem.GetTimeUntilRestock(), grocerItem.ItemId, "LN:GROCER:ITEM", grocerItem.name));
                 }
             }
 
-            return notification;
+            return notifications;
         }
     }
 }

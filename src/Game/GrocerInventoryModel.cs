@@ -84,8 +84,8 @@ namespace Belsavel.Game
                 foreach (GrocerOrderEntry entry in GrocerOrderRegistry.GrocerOrderList)
                 {
                     // Counts only the shops whose first cell with this item id is ready.
-                    var cell = SharedBoard.Instance.GetCellsWithItemId(entry.itemId);
-                    if (cell != null && cell.Length > 0 && cell[0].BaseCell.IsReady())
+                    var cells = SharedBoard.Instance.GetCellsWithItemId(entry.itemId);
+                    if (cells != null && cells.Length > 0 && cells[0].BaseCell.IsReady())
                     {
                         numberOfShops ++;
                     }

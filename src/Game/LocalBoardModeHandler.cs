@@ -81,12 +81,12 @@ namespace Belsavel.Game
 
 		private IEnumerator CheckForSuccessfulLift(Action callback)
 		{
-			var _arrowWatch = new System.Diagnostics.Stopwatch();
-			_arrowWatch.Start();
+			var arrowWatch = new System.Diagnostics.Stopwatch();
+			arrowWatch.Start();
 
 			// Time is measured with a stopwatch, so frame length only affects how often the loop
 			// checks, not the delay.
-			while (_arrowWatch.ElapsedMilliseconds < kTapAndHoldLiftDelayMs)
+			while (arrowWatch.ElapsedMilliseconds < kTapAndHoldLiftDelayMs)
 			{
 				yield return new WaitForSeconds(kLiftProgressInterval);
 			}
