@@ -22,7 +22,7 @@ namespace Belsavel.Game
 		{
 			// Index 0 is the command name and the item id sits at index 1, so a command with no id
 			// fails.
-			if( commandComponents.Length <= 1)
+			if( commandComponents.Length <= INDEX_OF_ITEM_ID)
 			{
 				return false;
 			}

@@ -269,7 +269,7 @@ namespace Belsavel.Game
 
             int craftId = CellMessage.BaseCell.craftId;
             notifications.Add(new AppScheduleLocalNotification((int)NotificationIDs.NT_COOKING,
-                0, CookingCraftModel.CraftTimeRemaining, craftId,
+                (int)ProtobufInitializedData.NotificationCategory.NOTIFICATION_COOKING_COMPLETED, CookingCraftModel.CraftTimeRemaining, craftId,
                 "LN:COOKING:ITEM", CookingCraftModel.GetCraftName(craftId)));
             return notifications;
         }

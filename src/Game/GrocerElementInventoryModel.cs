@@ -628,7 +628,7 @@ namespace Belsavel.Game
                 // remaining time, cast to int.
                 if (grocerItem.GetTimeUntilRestock() > 0)
                 {
-                    notifications.Add(new AppScheduleLocalNotification((int)ExternalNotificationType.GrocersRestockReminder, 1, (int)grocerItem.GetTimeUntilRestock(), grocerItem.ItemId, "LN:GROCER:ITEM", grocerItem.name));
+                    notifications.Add(new AppScheduleLocalNotification((int)ExternalNotificationType.GrocersRestockReminder, (int)ProtobufInitializedData.NotificationCategory.NOTIFICATION_GROCERY_ARRIVED, (int)grocerItem.GetTimeUntilRestock(), grocerItem.ItemId, "LN:GROCER:ITEM", grocerItem.name));
                 }
             }
 

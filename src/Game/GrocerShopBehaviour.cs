@@ -103,7 +103,7 @@ namespace Belsavel.Game
 			{
 				// The notification delay is the remaining build time cast to int; while building,
 				// no restock notifications are scheduled.
-				list.Add(new AppScheduleLocalNotification(000, 2, (int)TimeLeft, 0, "LN:GROCER:CONSTRUCTED", new object[] { ItemName }));
+				list.Add(new AppScheduleLocalNotification(0, (int)ProtobufInitializedData.NotificationCategory.NOTIFICATION_CONSTRUCTION_COMPLETED, (int)TimeLeft, 0, "LN:GROCER:CONSTRUCTED", new object[] { ItemName }));
 			}
 			else
 			{

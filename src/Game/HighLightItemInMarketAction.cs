@@ -20,7 +20,7 @@ namespace Belsavel.Game
 		
 		public bool Perform(string[] commandComponents)
 		{
-			if( commandComponents.Length <= 1)
+			if( commandComponents.Length <= INDEX_OF_ITEM_ID)
 			{
 				return false;
 			}

@@ -50,7 +50,7 @@ namespace Belsavel.Game
                 
                 object[] parameters = new object[] { itemMessage.BaseItem.name};
                 scheduleList.Add(new AppScheduleLocalNotification(4,
-                                                                  4,
+                                                                  (int)ProtobufInitializedData.NotificationCategory.NOTIFICATION_SPECIALCUST_WAITING,
                                                                   (int)triggerTime,
                                                                   itemId,
                                                                   "LN:SPECIAL_CUSTOMERS:REMINDER",
