@@ -158,9 +158,7 @@ public class AppItemMessage : ProtobufMessage, ICurrencyPurchasable, ICellBoardI
         if( IsRecipe == true )
             return false;
 
-        var result = (int)(ApplianceItem.ApplianceType) == applianceType;
-
-        return result;
+        return (int)(ApplianceItem.ApplianceType) == applianceType;
     }
 
     public bool IsIngredientForGrocer( int grocerType )

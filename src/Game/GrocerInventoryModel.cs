@@ -187,9 +187,7 @@ namespace Belsavel.Game
             int firstItemId = CurrentGrocerModel.GrocerItems[0].ItemId;
 
             int storageType = BoardStorageManager.Instance.GetStorageTypeForItem(firstItemId);
-            StorageCellBehaviour storageCell = BoardStorageManager.Instance.GetStorageCellForType(storageType);
-
-            return storageCell;
+            return BoardStorageManager.Instance.GetStorageCellForType(storageType);
         }
 
         public bool IsStorageOverCapacity()
