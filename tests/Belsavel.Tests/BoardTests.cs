@@ -64,7 +64,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void J7_ContextualSliderFollowsTheSelectedCell()
+        public void ContextualSliderFollowsTheSelectedCell()
         {
             StartGame(2.5f);
             Tap(CellOf(200));
@@ -85,7 +85,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void J99_HoldLiftsTheItemAndOpensTheShop_ATapDoesNot()
+        public void HoldLiftsTheItemAndOpensTheShop_ATapDoesNot()
         {
             StartGame(2.5f);
             Cell table = CellOf(400);
@@ -106,7 +106,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void J100_TapElsewhereCommitsTheLiftedItem_ClosingTheShopPutsItBack()
+        public void TapElsewhereCommitsTheLiftedItem_ClosingTheShopPutsItBack()
         {
             StartGame(2.5f);
             Cell table = CellOf(400);
@@ -132,7 +132,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void J101_GroundAndWallModesSetAndRestoreTheCameraMask()
+        public void GroundAndWallModesSetAndRestoreTheCameraMask()
         {
             StartGame(1f);
             LayerMask before = CameraController.GetLayerMask();
@@ -158,7 +158,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void J103_DraggingAWallDecorationHidesTheEditMenu()
+        public void DraggingAWallDecorationHidesTheEditMenu()
         {
             string door = "{\"baseCell\": {\"cellId\": 12, \"itemId\": 700";
             string onTheWall = "\"craftId\": 0, \"secondaryItemId\": 0, \"startTime\": 0, \"isConstructable\": false, \"x\": 5, \"z\": 0, \"rotation\": 0}, \"quantity\": 0, \"needsTap\": false},\n    ";

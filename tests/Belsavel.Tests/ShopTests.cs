@@ -70,7 +70,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void J57_ShopOpensFromTheHudWithTabsAndItems_AndCloses()
+        public void ShopOpensFromTheHudWithTabsAndItems_AndCloses()
         {
             ShopView shop = OpenShop();
 
@@ -85,7 +85,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void J58_J59_TabShowsItsItemsWithPriceStockAndLocks()
+        public void TabShowsItsItemsWithPriceStockAndLocks()
         {
             OpenShop();
             ShopCategoryItemView kitchen = Object.FindObjectsOfType<ShopCategoryItemView>().Single(c => c.Index == 1);
@@ -109,7 +109,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void J61_LockedItemTellsTheLevelOrTheLimit()
+        public void LockedItemTellsTheLevelOrTheLimit()
         {
             OpenShop();
 
@@ -130,7 +130,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void J102_BuyAStove_ItStandsOnTheBoardAndIsPaidFor()
+        public void BuyAStove_ItStandsOnTheBoardAndIsPaidFor()
         {
             ShopView shop = OpenShop();
             TapTab(1);
@@ -159,7 +159,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void J102_PlacementRules_OccupiedSquareRotateCancelAndShortfalls()
+        public void PlacementRules_OccupiedSquareRotateCancelAndShortfalls()
         {
             OpenShop();
             TapTab(2);
@@ -208,7 +208,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void J102_AStoredItemIsPlacedWithoutPaying()
+        public void AStoredItemIsPlacedWithoutPaying()
         {
             OpenShop();
             BoardStorageManager.Instance.StoreBoardItem(500);
@@ -223,7 +223,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void J74_MarketHighlightOpensTheShopAtTheItem()
+        public void MarketHighlightOpensTheShopAtTheItem()
         {
             StartGame(2.5f);
 

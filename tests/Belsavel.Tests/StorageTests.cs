@@ -34,7 +34,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void J34_TapOnPantryShowsStorage_BuyAllAndUpgrade()
+        public void TapOnPantryShowsStorage_BuyAllAndUpgrade()
         {
             StorageView view = OpenPantry();
             int closed = 0;
@@ -67,7 +67,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void J35_GridListsTheStacks_ASelectedStackShowsItsSource()
+        public void GridListsTheStacks_ASelectedStackShowsItsSource()
         {
             OpenPantry();
 
@@ -85,7 +85,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void J36_DiscardAStackOnceStorageIsNearlyFull()
+        public void DiscardAStackOnceStorageIsNearlyFull()
         {
             StartGame(2.5f);
             BoardStorageManager.Instance.StoreBoardItem(1100, 8, true);
@@ -110,7 +110,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void J37_StorageFullSliderOpensTheStorage()
+        public void StorageFullSliderOpensTheStorage()
         {
             StartGame(2.5f);
             int dismissed = 0;
@@ -128,7 +128,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void J33_CapacityDiscardRulesAndUpgradeParts()
+        public void CapacityDiscardRulesAndUpgradeParts()
         {
             StartGame(2.5f);
             StorageCellBehaviour pantry = CellOf(600).GetComponent<StorageCellBehaviour>();
