@@ -56,7 +56,7 @@ namespace Belsavel.Tests
         {
             Tap(CellOf(610));
             GrocerElementItemView tomato = UnityEngine.Object.FindObjectsOfType<GrocerElementItemView>().First(v => v.Index == 0);
-            Click((Button)typeof(GrocerElementItemView).GetField("_button", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tomato));
+            Click(Field<Button>(tomato, "_button"));
         }
 
         [Fact]
@@ -154,7 +154,7 @@ namespace Belsavel.Tests
             Run(0.2f);
 
             CurrencyShopView shop = Find<CurrencyShopView>();
-            Assert.True(((GameObject)typeof(CurrencyShopView).GetField("_errorView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(shop)).activeSelf);
+            Assert.True(Field<GameObject>(shop, "_errorView").activeSelf);
             Assert.Empty(Offers());
         }
 
