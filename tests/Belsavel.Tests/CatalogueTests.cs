@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Currency;
@@ -15,7 +14,6 @@ namespace Belsavel.Tests
 {
     public class CatalogueTests : GameTest
     {
-
         private static AppItemMessage Item(int itemId)
         {
             return AppItemList.Instance.LoadById(itemId);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Belsavel.CellBoard;
 using Belsavel.CellBoard.NPCs;
 using Belsavel.Core;

@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Belsavel.Core;
 using Belsavel.Core.ChangeEvents;
 using Belsavel.Currency;
 using Belsavel.CurrencyShop;
 using Belsavel.Game;
-using Belsavel.Items;
 using Belsavel.UI;
 using GameServer;
 using Store;
@@ -21,7 +19,6 @@ namespace Belsavel.Tests
 {
     public class CurrencyTests : GameTest
     {
-
         /// <summary>The offer cells shown, in slot order, as "amount/cost".</summary>
         private static string[] Offers()
         {

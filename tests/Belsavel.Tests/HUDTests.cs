@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Belsavel.Audio;
 using Belsavel.Core;
 using Belsavel.Currency;

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Analytics;
 using Belsavel.Actions;
 using Belsavel.Core;
@@ -17,7 +16,6 @@ namespace Belsavel.Tests
 {
     public class LevelTests : GameTest
     {
-
         /// <summary>Starts cooking a soup at the stove.</summary>
         internal static void CookSoup()
         {

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Core.ChangeEvents;
@@ -17,7 +16,6 @@ namespace Belsavel.Tests
     /// <summary>What the reward, order board and quest tests share: a view's fields and cooking as a player does.</summary>
     public abstract class RewardAreaTest : GameTest
     {
-
         protected static void Press(Component view, string button)
         {
             Click(Field<Button>(view, button));

@@ -1,11 +1,9 @@
 using System.Linq;
-using System.Reflection;
 using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Currency;
 using Belsavel.Game;
 using Belsavel.GameModes;
-using Belsavel.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Currency;
@@ -14,7 +13,6 @@ namespace Belsavel.Tests
     /// <summary>The pantry: its storage dialog, grid, tooltip, discard, upgrade and the storage-full slider.</summary>
     public class StorageTests : GameTest
     {
-
         private static string[] Events()
         {
             return GameServerStandIn.Instance.ChangeEvents.Select(e => e.Name).ToArray();

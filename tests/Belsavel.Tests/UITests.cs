@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Belsavel.Game;
 using Belsavel.Game.UI;
 using Belsavel.UI;
@@ -16,7 +15,6 @@ namespace Belsavel.Tests
     /// <summary>The presentation queue, the dialogs of the UI framework, collection views and controller pools.</summary>
     public class UITests : GameTest
     {
-
         private static MessageViewController Message(string title)
         {
             return new MessageViewController(title, "", "MessageDialog");
