@@ -10,6 +10,5 @@ namespace TypeReferences
         public ClassExtendsAttribute(Type baseType)
         {
         }
-
     }
 }

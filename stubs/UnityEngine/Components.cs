@@ -38,7 +38,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-
         /// <summary>The first live camera tagged MainCamera.</summary>
         public static Camera main
         {

@@ -27,7 +27,6 @@ namespace UnityEngine
     /// <summary>Writes to the console and raises Application.logMessageReceived.</summary>
     public static class Debug
     {
-
         public static void LogError(object message)
         {
             Write(LogType.Error, message);

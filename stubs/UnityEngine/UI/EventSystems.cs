@@ -68,7 +68,6 @@ namespace UnityEngine.EventSystems
     {
     }
 
-
     public interface IBeginDragHandler : IEventSystemHandler
     {
         void OnBeginDrag(PointerEventData eventData);

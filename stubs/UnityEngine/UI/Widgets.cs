@@ -53,7 +53,6 @@ namespace UnityEngine.UI
             get { return _onClick; }
             set { _onClick = value; }
         }
-
     }
 
     public class Toggle : Selectable
@@ -79,7 +78,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(value);
             }
         }
-
     }
 
     public class Slider : Selectable
