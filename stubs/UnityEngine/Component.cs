@@ -103,7 +103,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Base of game scripts: coroutines and Invoke, and the engine messages found by name.
+    /// Base of game scripts: coroutines, and the engine messages found by name.
     /// </summary>
     public class MonoBehaviour : Behaviour
     {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's plain values (Color, Rect, LayerMask, Bounds).
+// Stand-in for the Unity engine's plain values (Color, Rect, LayerMask).
 using System;
 using System.Collections.Generic;
 

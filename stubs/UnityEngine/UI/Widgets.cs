@@ -39,7 +39,7 @@ namespace UnityEngine.UI
         public SpriteState spriteState;
     }
 
-    /// <summary>A host tap on the button is onClick.Invoke(), or OnPointerClick, which checks interactable.</summary>
+    /// <summary>A host tap on the button is onClick.Invoke().</summary>
     public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent
