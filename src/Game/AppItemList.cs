@@ -38,18 +38,14 @@ public class AppItemList : BaseItemList<AppItemMessage, AppItemList> {
 	public AppItemMessage [] GetIngredientsForGrocer( int grocerType )
 	{
 		var result = Data.data.Values
-			.Select( item => new { item = item, itemMessage = item} )
-			.Where( a => a.itemMessage.IsIngredientForGrocer( grocerType ) )
-			.Select( a => a.itemMessage );
+			.Where( item => item.IsIngredientForGrocer( grocerType ) );
 		return result.ToArray();
 	}
 
 	public AppItemMessage [] GetApplianceItemsOfType( int applianceType )
 	{
 		var result = Data.data.Values
-			.Select( item => new { item = item, itemMessage = item} )
-			.Where( a => a.itemMessage.IsApplianceItemOfType( applianceType ) )
-			.Select( a => a.itemMessage );
+			.Where( item => item.IsApplianceItemOfType( applianceType ) );
 		return result.ToArray();
 	}
 }
